@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ProgressListener
+{
+	void onDayProgress(float progress);
+}

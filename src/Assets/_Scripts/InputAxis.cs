@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class InputAxis {
+
+	public float value;
+	public bool held;
+}
