@@ -195,7 +195,7 @@ public class ActionItem
 		case Action.CookRawfish:
 			{
 				bool res = false;
-				if (items [HUDController.equipedIndex].item == InventoryItem.Item.RawRabbit) {
+				if (items [HUDController.equipedIndex].item == InventoryItem.Item.RawFish) {
 					res = true;
 				}
 

@@ -43,7 +43,7 @@ public class PlaceablePickup : MonoBehaviour
     IEnumerator pickUpItem()
     {
         Debug.Log("Pick Up Item");
-        if (GetComponent<TrapController>() != null && GetComponent<TrapController>().state == TrapController.State.Set)
+        if (GetComponent<TrapController>() != null && GetComponent<TrapController>().state == TrapController.TrapState.Set)
         {
             Transform newObject = hudController.createDroppedItem(new InventoryItem(InventoryItem.Item.Trap, 1), this.transform.position, false);
             hudController.startDragingObject(newObject);

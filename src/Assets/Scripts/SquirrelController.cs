@@ -183,7 +183,7 @@ public class SquirrelController : AnimationController {
 
 	public override Sprite[] getOverrideSprites(Direction direction) {
 		if (inTree != null) {
-			if(direction==Direction.Down) {
+			if(direction==Direction.Forward) {
 				return downTreeAnimations;
 			}
 			return upTreeAnimations;

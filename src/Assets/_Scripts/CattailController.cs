@@ -13,7 +13,7 @@ public class CattailController : SeasonObject {
 	public Transform ripplePrefab;
 
 	void OnTriggerEnter2D (Collider2D coll){
-		if ((coll.transform.tag == "Fish") && (DayController.instance.season == DayController.Season.Spring)){
+		if ((coll.transform.tag == "Fish") && (DayController.instance.season == SeasonObject.Season.Summer)){
 			StartCoroutine(createRipple(coll.transform));
 		}
 	}

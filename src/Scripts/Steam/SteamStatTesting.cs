@@ -52,7 +52,7 @@ public class SteamStatTesting : MonoBehaviour
 
 			SteamUserStats.SetStat ("fire_started", fireStarted +1);
 
-			notifyGUI("New Stat(fire_started): " + fireStarted);
+			notifyGUI("New Stat(fire_started): " + (fireStarted + 1));
 		} 
 		else 
 		{
@@ -69,7 +69,7 @@ public class SteamStatTesting : MonoBehaviour
 
 			SteamUserStats.SetStat ("items_crafted", itemsCrafted + 1);
 
-			notifyGUI("New Stat(items_crafted): " + itemsCrafted);
+			notifyGUI("New Stat(items_crafted): " + (itemsCrafted + 1));
 		} 
 		else 
 		{

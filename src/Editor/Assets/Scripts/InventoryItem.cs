@@ -7,6 +7,7 @@ public class InventoryItem
     public enum Item
     {
         Nothing,
+        None = Nothing,
         Axe,
         Log,
         Berry,

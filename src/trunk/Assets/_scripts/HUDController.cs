@@ -634,7 +634,7 @@ public class HUDController : MonoBehaviour {
 		playerController.canAnimate = true;
 		playerController.canControl = true;
 		playerController.canOverrideAction = true;
-		DayController.instance.modifyFatigue(getActionFatigue(currententlyPerformingAction,currentlyPerformingObject));
+		DayController.instance.modifyFatigue(-getActionFatigue(currententlyPerformingAction,currentlyPerformingObject));
 	}
 
 	public float getWeight(){
@@ -1289,6 +1289,7 @@ public class HUDController : MonoBehaviour {
 				if(items[i].total==0){
 					items[i] = new InventoryItem();
 				}
+				break;
 			}
 		}
 		ThoughtController.instance.showMessage("Press Down To Reel In or Hook Fish",ThoughtController.DisplayLength.Long);

@@ -1,0 +1,260 @@
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Item = InventoryItem.Item;
+
+// Jobs 15-22: crafting and the player's actions in the Woodland camp.
+public class ActionTests : Play {
+
+	HUDController hud { get { return HUDController.instance; } }
+	ObjectSpawner spawner { get { return Object.FindObjectOfType<ObjectSpawner> (); } }
+
+	void start(){
+		run ("scene Woodland", "wait 3", "click QuoteText", "frames 2");
+		HUDController.equipedIndex = 0;
+	}
+
+	static string at(Vector3 p){
+		return string.Format (CultureInfo.InvariantCulture, "{0} {1}", p.x, p.y);
+	}
+
+	string slot(int i){
+		return at (hud.inventorySlots [i].position);
+	}
+
+	void drag(string from, string to){
+		run ("down " + from, "mouse " + to, "up", "frames 2");
+	}
+
+	static Transform place(Transform prefab, float x, float y){
+		return Object.Instantiate (prefab, new Vector3 (x, y, 0), Quaternion.identity) as Transform;
+	}
+
+	int held(Item item){
+		return hud.items.Where (i => i.item == item).Sum (i => i.total);
+	}
+
+	static int onGround(Item item){
+		return Object.FindObjectsOfType<InventoryItemIndex> ().Where (i => i.startIndex == -1 && i.item.item == item).Sum (i => i.item.total);
+	}
+
+	static string sprite(Transform t){
+		return t.GetComponent<SpriteRenderer> ().sprite.name;
+	}
+
+	[Fact]
+	public void craftingRopeFromFireweed(){
+		start ();
+		hud.items [4] = new InventoryItem (Item.Fireweed, 2);
+		run ("key E", "click CraftingMenuButton");
+		drag (slot (4), slot (23));
+		Assert.Equal ("Rope", sprite (hud.craftingController.transform));
+		drag ("CraftingOutput", slot (5));
+		Assert.Equal (Item.Rope, hud.items [5].item);
+		Assert.Equal (0, held (Item.Fireweed));
+	}
+
+	[Fact]
+	public void mapPackRecipeAsksTheStore(){
+		start ();
+		hud.items [4] = new InventoryItem (Item.Stick, 1);
+		hud.items [5] = new InventoryItem (Item.Rope, 1);
+		hud.items [6] = new InventoryItem (Item.FishingLure, 1);
+		run ("key E", "click CraftingMenuButton");
+		drag (slot (4), slot (23));
+		drag (slot (5), slot (24));
+		drag (slot (6), slot (25));
+		Assert.Equal ("FishingPole", sprite (hud.craftingController.transform));
+		run ("click CraftingOutput", "frames 2");
+		Assert.Contains ("Prompt Map Pack", log.ToString ());
+		Assert.Contains ("result: False", log.ToString ());
+		Assert.Equal (0, held (Item.FishingPole) + onGround (Item.FishingPole));
+		Assert.Equal (Item.FishingLure, hud.items [25].item);
+	}
+
+	[Fact]
+	public void choppingATreeLeavesAStumpAndWood(){
+		start ();
+		Transform tree = place (spawner.treePrefab [0], -3f, 1f);
+		float energy = DayController.instance.fatigue.value;
+		run ("click TreeA(Clone)", "wait 5");
+		Assert.Equal ("TreeStump", tree.tag);
+		Assert.Equal ("TreeStump", sprite (tree));
+		Assert.True (onGround (Item.Log) >= 1 && onGround (Item.Stick) >= 1);
+		Assert.True (DayController.instance.fatigue.value <= energy - 4f);
+		Assert.Contains ("ChopSound(Clone)", Host.Screen () + log);
+	}
+
+	[Fact]
+	public void notEnoughEnergyRefusesTheChop(){
+		start ();
+		Transform tree = place (spawner.treePrefab [1], -3f, 1f);
+		DayController.instance.fatigue.value = 2f;
+		run ("click TreeB(Clone)", "wait 3");
+		Assert.Equal ("Tree", tree.tag);
+		Assert.Equal ("I Don't Have Enough Energy", ThoughtController.instance.thoughtText.text);
+	}
+
+	[Fact]
+	public void pickingBerriesAndFireweed(){
+		start ();
+		Transform bush = place (spawner.berryBushPrefab, -3f, 1f);
+		run ("click BerryBush(Clone)", "wait 10");
+		Assert.Equal ("Bush", bush.tag);
+		Assert.Equal ("Bush", sprite (bush));
+		Assert.True (held (Item.Berry) >= 2);
+		Transform weed = place (spawner.fireWeedPrefab, -3f, -2f);
+		run ("click Fireweed(Clone)", "wait 4");
+		Assert.Equal (1, held (Item.Fireweed));
+		Assert.Equal ("FireweedPicked", sprite (weed));
+	}
+
+	[Fact]
+	public void theFireTakesLogsIsLitBurnsDownAndCooks(){
+		start ();
+		FireController fire = GameObject.Find ("FirePit").GetComponent<FireController> ();
+		hud.items [4] = new InventoryItem (Item.Log, 4);
+		hud.items [5] = new InventoryItem (Item.RawRabbit, 1);
+		run ("key Alpha5", "click FirePit", "wait 2", "click FirePit", "wait 2");
+		Assert.Equal (2f, fire.totalLogs);
+		run ("key Alpha2", "click FirePit", "wait 2");
+		Assert.True (fire.onFire);
+		Assert.Equal (2, held (Item.Match));
+		run ("key Alpha6", "click FirePit", "wait 2");
+		Assert.Equal (1, onGround (Item.CookedRabbit));
+		run ("send FirePit onDayProgress 0.9", "frames 2");
+		Assert.False (fire.onFire);
+		Assert.Equal ("FirePitEmbers", sprite (fire.transform));
+		run ("key Alpha5", "click FirePit", "wait 2");
+		Assert.True (fire.onFire);
+	}
+
+	[Fact]
+	public void eatingFoodDroppedOnThePlayer(){
+		start ();
+		DayController day = DayController.instance;
+		day.hunger.value = 50f;
+		day.fatigue.value = 50f;
+		run ("key E");
+		drag (slot (3), "Player");
+		Assert.True (hud.eatObjectTransform.gameObject.activeSelf);
+		run ("wait 3.5");
+		Assert.False (hud.eatObjectTransform.gameObject.activeSelf);
+		Assert.InRange (day.hunger.value, 59f, 60f);
+		Assert.InRange (day.fatigue.value, 59f, 60f);
+		Assert.Equal (1, held (Item.EnergyBar) + onGround (Item.EnergyBar));
+	}
+
+	[Fact]
+	public void notHungryEnoughRefusesFood(){
+		start ();
+		DayController.instance.hunger.value = 90f;
+		hud.items [4] = new InventoryItem (Item.CookedRabbit, 1);
+		run ("key E");
+		drag (slot (4), "Player");
+		run ("wait 1");
+		Assert.Equal ("I'm Not Hungry Enough", ThoughtController.instance.thoughtText.text);
+		Assert.Equal (1, held (Item.CookedRabbit));
+		Assert.True (DayController.instance.hunger.value <= 90f);
+	}
+
+	[Fact]
+	public void aTrapIsPlacedBaitedTriggeredAndChecked(){
+		start ();
+		hud.items [4] = new InventoryItem (Item.Berry, 3);
+		run ("key E");
+		drag (slot (2), "-3 2");
+		Transform trap = Host.FindNamed ("Trap(Clone)").transform;
+		Assert.Equal ("UnsetTrap", trap.tag);
+		run ("key Alpha5", "click Trap(Clone)", "wait 2");
+		Assert.Equal ("SetTrap", trap.tag);
+		Assert.Equal ("TrapBerry", sprite (trap));
+		Assert.Equal (2, held (Item.Berry));
+		run ("hold RightArrow", "wait 1.5", "release RightArrow");
+		trap.GetComponent<TrapController> ().catchPercent = 1f;
+		BunnyHoleController hole = place (spawner.bunnyHolePrefab, -6f, 2f).GetComponent<BunnyHoleController> ();
+		BunnyController bunny = place (hole.bunnyPrefab, trap.position.x - 0.4f, trap.position.y).GetComponent<BunnyController> ();
+		bunny.myBunnyHole = hole.transform;
+		run ("wait 1.5");
+		Assert.Equal ("TriggeredTrap", trap.tag);
+		Assert.True (bunny == null);
+		run ("click Trap(Clone)", "wait 3");
+		Assert.Equal ("UnsetTrap", trap.tag);
+		Assert.Equal (1, onGround (Item.RawRabbit));
+		Assert.Equal (1, onGround (Item.Fur));
+	}
+
+	[Fact]
+	public void rawRabbitBaitsATrapForFoxes(){
+		start ();
+		hud.items [4] = new InventoryItem (Item.RawRabbit, 1);
+		Transform trap = place (spawner.trapPrefab, -3f, 2f);
+		run ("key E");
+		drag (slot (4), "Trap(Clone)");
+		run ("wait 2");
+		Assert.Equal ("SetTrapFox", trap.tag);
+		Assert.Equal ("TrapMeat", sprite (trap));
+		run ("hold RightArrow", "wait 4", "release RightArrow");
+		trap.GetComponent<TrapController> ().catchPercent = 0f;
+		place (spawner.foxPrefab, -4.5f, 2f);
+		run ("wait 2");
+		Assert.Equal ("TriggeredTrap", trap.tag);
+	}
+
+	[Fact]
+	public void aSetTrapIsPickedUpAgain(){
+		start ();
+		hud.items [4] = new InventoryItem (Item.Berry, 1);
+		Transform trap = place (spawner.trapPrefab, -2f, 1f);
+		run ("key Alpha5", "click Trap(Clone)", "wait 2");
+		Assert.Equal ("SetTrap", trap.tag);
+		drag ("Trap(Clone)", slot (6));
+		Assert.True (trap == null);
+		Assert.Equal (Item.Trap, hud.items [6].item);
+	}
+
+	[Fact]
+	public void theBowKillsAFoxThatDropsMeatAndPelt(){
+		start ();
+		hud.items [4] = new InventoryItem (Item.Bow, 1);
+		hud.items [5] = new InventoryItem (Item.Arrow, 3);
+		Transform fox = place (spawner.foxPrefab, -5f, 0f);
+		run ("frames 2", "key Alpha5", "click Fox(Clone)", "wait 2");
+		Assert.True (fox == null);
+		Assert.Equal (1, onGround (Item.RawFox));
+		Assert.Equal (1, onGround (Item.FoxPelt));
+		Assert.Equal (2, held (Item.Arrow));
+	}
+
+	[Fact]
+	public void animalsFleeIntoHolesAndUpTrees(){
+		start ();
+		BunnyHoleController hole = place (spawner.bunnyHolePrefab, -5f, 0f).GetComponent<BunnyHoleController> ();
+		run ("frames 2");
+		int inHole = hole.totalBunniesInHole;
+		BunnyController bunny = place (hole.bunnyPrefab, -1.5f, 0f).GetComponent<BunnyController> ();
+		bunny.myBunnyHole = hole.transform;
+		place (spawner.treePrefab [2], 1f, 3.5f);
+		SquirrelController squirrel = place (spawner.squirrelPrefab, 1f, 1.5f).GetComponent<SquirrelController> ();
+		run ("wait 3");
+		Assert.True (bunny == null);
+		Assert.Equal (inHole + 1, hole.totalBunniesInHole);
+		Assert.NotNull (squirrel.inTree);
+		Assert.True (squirrel.transform.position.y > 4.5f);
+	}
+
+	[Fact]
+	public void liftingARockLetsOutAWormThatCrawlsOff(){
+		start ();
+		Transform rock = place (spawner.bigRockPrefab, -2f, 1f);
+		rock.GetComponent<RockPlaceablePickup> ().spawnWormChance = 1f;
+		run ("down BigRock(Clone)", "up", "frames 2");
+		Transform worm = Host.FindNamed ("EarthWorm(Clone)").transform;
+		Vector3 from = worm.position;
+		run ("wait 1");
+		Assert.True (Mathf.Abs (worm.position.x - from.x) > 0.2f);
+		run ("wait 8");
+		Assert.True (worm == null);
+	}
+}

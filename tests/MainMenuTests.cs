@@ -1,0 +1,155 @@
+using System.IO;
+using System.Xml.Serialization;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Jobs 1-9: the main menu as the player meets it at the start.
+public class MainMenuTests : Play {
+
+	static GameObject shown(string name){
+		return Host.FindNamed (name);
+	}
+
+	static Color colour(string name){
+		GameObject go = shown (name);
+		return go.GetComponent<TextMesh> () != null ? go.GetComponent<TextMesh> ().color : go.GetComponent<SpriteRenderer> ().color;
+	}
+
+	static void save(int camp){
+		SaveContainer container = new SaveContainer ();
+		container.campOn = camp;
+		using (FileStream stream = File.Create (Host.DataPath + SaveContainer.CONTINUE_GAME_FILE)) {
+			new XmlSerializer (typeof(SaveContainer)).Serialize (stream, container);
+		}
+	}
+
+	[Fact]
+	public void splashScreensFadeOutOneAfterTheOther(){
+		run ("scene MainMenu", "frames 1");
+		Assert.Equal (1f, colour ("Splash Beach").a);
+		run ("wait 2.2");
+		Assert.Equal (0f, colour ("Splash Beach Logo").a);
+		Assert.Equal (1f, colour ("Splash IxriNia").a);
+		run ("wait 2");
+		Assert.Equal (0f, colour ("Splash IxriNia Logo").a);
+	}
+
+	[Fact]
+	public void keysSkipContinueWithoutASaveAndWrap(){
+		run ("scene MainMenu", "wait 0.5", "key DownArrow");
+		Assert.Equal (Color.white, colour ("Settings"));
+		Assert.True (shown ("Settings Arrow").GetComponent<SpriteRenderer> ().enabled);
+		Assert.False (shown ("New Game Arrow").GetComponent<SpriteRenderer> ().enabled);
+		run ("wait 0.5", "key UpArrow", "wait 0.5", "key UpArrow");
+		Assert.Equal (Color.white, colour ("Buy Map Pack"));
+		run ("mouse Continue");
+		Assert.Equal (Color.white, colour ("Buy Map Pack"));
+		run ("mouse Settings", "mouse 5 -4", "key Return");
+		Assert.Null (shown ("New Game"));
+		Assert.NotNull (shown ("FX Volume Knob"));
+	}
+
+	[Fact]
+	public void ownedMapPackHidesItsItemAndKeysSkipIt(){
+		PlayerPrefs.SetInt ("mappack", 1);
+		run ("scene MainMenu", "wait 0.5", "key UpArrow");
+		Assert.Null (shown ("Buy Map Pack"));
+		Assert.Equal (Color.white, colour ("Quit"));
+		run ("wait 0.5", "key DownArrow");
+		Assert.Equal (Color.white, colour ("New Game"));
+	}
+
+	[Fact]
+	public void newGameFadesToTheMapThenTheCutSceneThenWoodland(){
+		run ("scene MainMenu", "wait 0.5", "click New Game", "wait 1.2");
+		Assert.True (colour ("Menu Fade").a > 0.9f);
+		Assert.Equal ("Map Dot", shown ("Woodland Dot").GetComponent<Image> ().sprite.name);
+		run ("button Lake Dot");
+		Assert.Null (shown ("Go Lake"));
+		run ("button Woodland Dot", "button Go Woodland", "frames 1");
+		Assert.Null (shown ("Map Menus"));
+		Assert.Equal ("Cut Scene Camera", Camera.main.name);
+		run ("wait 9");
+		Assert.NotNull (shown ("Cut Scene Cabin(Clone)"));
+		Assert.True (shown ("Cut Scene Mountains").transform.localPosition.y > 0f);
+		run ("wait 10.6");
+		Assert.Contains ("Start New Camp Level!", log.ToString ());
+		Assert.Equal (0, PlayerPrefs.GetInt ("Load"));
+		Assert.Equal ("Woodland", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void continueOpensTheMapAtTheSavedCampWithoutTravel(){
+		save (0);
+		run ("scene MainMenu", "wait 0.5", "key DownArrow");
+		Assert.Equal (Color.white, colour ("Continue"));
+		run ("key Return", "wait 1.2");
+		Assert.Equal ("Map Compass", shown ("Woodland Dot").GetComponent<Image> ().sprite.name);
+		run ("button Lake Dot");
+		Assert.Null (shown ("Go Lake"));
+		run ("button Woodland Dot", "button Go Woodland", "frames 2");
+		Assert.Equal (1, PlayerPrefs.GetInt ("Load"));
+		Assert.Equal ("Woodland", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void continueAtTheLakeWithoutTheMapPackAsksTheStore(){
+		save (1);
+		run ("scene MainMenu", "wait 0.5", "click Continue", "wait 1.2", "button Go Lake");
+		Assert.Contains ("purchase error", log.ToString ());
+		Assert.Equal ("MainMenu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void slidersSetTheVolumesWhichTheSoundsFollow(){
+		run ("scene MainMenu", "wait 0.5", "click Settings");
+		Assert.Equal (1f, PlayerPrefs.GetFloat ("FXVolume"));
+		Assert.Equal (1f, PlayerPrefs.GetFloat ("MusicVolume"));
+		run ("wait 0.5", "down Music Volume Knob", "mouse -1 0", "up", "wait 0.5");
+		run ("down FX Volume Knob", "mouse 0.1 1", "up", "frames 1");
+		Assert.Equal (0f, PlayerPrefs.GetFloat ("MusicVolume"));
+		Assert.Equal (0.25f, PlayerPrefs.GetFloat ("FXVolume"), 2);
+		Assert.Equal (0f, shown ("SoundController").GetComponent<AudioSource> ().volume);
+		Assert.Equal (0.25f, shown ("ClickSound(Clone)").GetComponent<AudioSource> ().volume, 2);
+		run ("wait 0.5", "click Back");
+		Assert.NotNull (shown ("New Game"));
+		Assert.Null (shown ("Back"));
+	}
+
+	[Fact]
+	public void buyMapPackIsAnsweredUnpaid(){
+		run ("scene MainMenu", "wait 0.5", "click Buy Map Pack");
+		Assert.Contains ("purchase error", log.ToString ());
+		Assert.Equal (0, PlayerPrefs.GetInt ("mappack"));
+		Assert.NotNull (shown ("Buy Map Pack"));
+	}
+
+	[Fact]
+	public void quitEndsTheProgram(){
+		run ("scene MainMenu", "wait 0.5", "click Quit");
+		Assert.True (Host.QuitRequested);
+	}
+
+	[Fact]
+	public void previewBadgeStaysHiddenOffline(){
+		run ("scene MainMenu", "frames 1");
+		System.Threading.Thread.Sleep (1000);
+		run ("frames 2");
+		Assert.Null (shown ("Preview Badge"));
+	}
+
+	[Fact]
+	public void musicCyclesAndClicksRemoveThemselves(){
+		run ("scene MainMenu", "frames 1");
+		AudioSource music = shown ("SoundController").GetComponent<AudioSource> ();
+		Assert.Equal ("Music Wilderness", music.clip.name);
+		run ("wait 90.5");
+		Assert.Equal ("Music Campfire", music.clip.name);
+		Assert.True (music.isPlaying);
+		run ("click Settings");
+		Assert.NotNull (shown ("ClickSound(Clone)"));
+		run ("wait 0.5");
+		Assert.Null (shown ("ClickSound(Clone)"));
+	}
+}
