@@ -117,7 +117,8 @@ public static class Common {
 
 	public static InputController inputController(params ColliderButton[] buttons){
 		InputController input = make ("InputController", 0f, 0f).AddComponent<InputController> ();
-		input.input = InputController.InputType.MouseKeyboard;
+		// The platform a build is made for: touch when GAME_INPUT=Touch, else mouse and keyboard.
+		input.input = System.Environment.GetEnvironmentVariable ("GAME_INPUT") == "Touch" ? InputController.InputType.Touch : InputController.InputType.MouseKeyboard;
 		input.buttons = buttons;
 		input.doubleTapTime = 0.2f;
 		input.doubleTapDistance = 30f;

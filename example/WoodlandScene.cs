@@ -32,7 +32,7 @@ public static class WoodlandScene {
 		GameObject player = Common.make ("Player", 0f, 0f);
 		player.tag = "Player";
 		Common.box (player, 0.8f, 1.2f);
-		Rigidbody2D body = player.AddComponent<Rigidbody2D> ();
+		player.AddComponent<Rigidbody2D> ();
 		PlayerController playerController = player.AddComponent<PlayerController> ();
 		playerController.shadowCreator = player.AddComponent<ShadowCreator> ();
 		GameObject playerSprite = Common.make ("PlayerSprite", 0f, 0f, 0f, player.transform);
@@ -73,11 +73,11 @@ public static class WoodlandScene {
 		playerController.hudController = hud;
 		Transform h = hudObject.transform;
 		hud.bagBackgrounds = new Transform[] {
-			background ("BagBackground", 3f, 0f, 2.6f, 2.6f, h), background ("LeftHandBackground", -0.9f, 0f, 0.7f, 0.7f, h),
-			background ("RightHandBackground", 0.9f, 0f, 0.7f, 0.7f, h)
+			background ("BagBackground", 3f, 0.2f, 2.6f, 3f, h), background ("LeftHandBackground", -0.9f, 0f, 0.9f, 0.9f, h),
+			background ("RightHandBackground", 1.075f, 0f, 1.25f, 0.9f, h)
 		};
 		hud.campBackgrounds = new Transform[] { background ("CampBackground", -4.4f, 0f, 3.4f, 2.6f, h) };
-		hud.craftBackgrounds = new Transform[] { background ("CraftBackground", 3f, 2.7f, 2.6f, 1.8f, h) };
+		hud.craftBackgrounds = new Transform[] { background ("CraftBackground", 3f, 2.65f, 2.6f, 1.9f, h) };
 		hud.inventorySlots = new Transform[26];
 		for (int i = 0; i < 26; i++) {
 			Vector2 point = slotPoint (i);
@@ -94,7 +94,7 @@ public static class WoodlandScene {
 		hud.rightEquipInvalidRenderer = Common.spriteRenderer (Common.make ("RightHandInvalid", 0.9f, 0f, -2f, h), "SlotInvalid", "HUD", 5);
 		hud.rightEquipInvalidRenderer.enabled = false;
 
-		GameObject craftButton = button ("CraftingMenuButton", "CraftingMenu", 3f, 1.55f, 1.6f, 0.4f, h);
+		GameObject craftButton = button ("CraftingMenuButton", "CraftingMenu", 3f, 1.5f, 1.6f, 0.35f, h);
 		craftButton.tag = "CraftingButton";
 		craftButton.GetComponent<SpriteRenderer> ().enabled = false;
 		craftButton.GetComponent<Collider2D> ().enabled = false;
@@ -106,7 +106,6 @@ public static class WoodlandScene {
 		Common.box (output, 0.6f, 0.6f).enabled = false;
 		CraftingOutputController crafting = output.AddComponent<CraftingOutputController> ();
 		crafting.hudController = hud;
-		crafting.recipes = new Recipe[0];
 		crafting.amountTransform = Common.make ("CraftingOutputAmount", 3.2f, 3f, -1.6f, output.transform).transform;
 		Common.text (crafting.amountTransform.gameObject, "", "HUD", 4).GetComponent<Renderer> ().enabled = false;
 		hud.craftingController = crafting;
@@ -136,7 +135,6 @@ public static class WoodlandScene {
 		hud.items [1] = new InventoryItem (InventoryItem.Item.Match, 3);
 		hud.items [2] = new InventoryItem (InventoryItem.Item.Trap, 1);
 		hud.items [3] = new InventoryItem (InventoryItem.Item.EnergyBar, 2);
-		hud.ALL_ACTIONS = new ActionItem[0];
 		hud.eatBerryColor = new Color (0.5f, 0.1f, 0.6f);
 		hud.eatMeatColor = new Color (0.6f, 0.4f, 0.3f);
 		hud.fireWeedColor = new Color (0.9f, 0.3f, 0.6f);
@@ -153,7 +151,6 @@ public static class WoodlandScene {
 		ObjectSpawner spawner = spawnerObject.AddComponent<ObjectSpawner> ();
 		spawner.player = player.transform;
 		spawner.hudController = hud;
-		spawner.seasonColors = new Color[] { new Color (0.45f, 0.6f, 0.3f), new Color (0.9f, 0.92f, 0.95f) };
 		WoodlandWorld.build (hud, spawner);
 
 		// The day

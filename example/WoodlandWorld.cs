@@ -57,7 +57,7 @@ public static class WoodlandWorld {
 		hud.craftingController.recipes [12].mustHaveMapPack = true;
 
 		spawner.treePrefab = new Transform[] { tree ("TreeA", 3f), tree ("TreeB", 3.5f), tree ("TreeC", 2.5f), tree ("TreeD", 4f) };
-		spawner.amountOfTrees = new float[] { 4, 4, 4, 4 };
+		spawner.amountOfTrees = new float[] { 8, 8, 8, 8 };
 		spawner.berryBushPrefab = berryBush ();
 		spawner.amountOfBerryBush = 4;
 		spawner.bunnyHolePrefab = bunnyHole ();

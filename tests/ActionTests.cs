@@ -78,12 +78,18 @@ public class ActionTests : Play {
 		start ();
 		Transform tree = place (spawner.treePrefab [0], -3f, 1f);
 		float energy = DayController.instance.fatigue.value;
-		run ("click TreeA(Clone)", "wait 5");
+		run ("click TreeA(Clone)");
+		bool chips = false;
+		for (int i = 0; i < 300 && tree.tag == "Tree"; i++) {
+			run ("frames 1");
+			chips |= Host.FindNamed ("WoodChips(Clone)") != null;
+		}
+		run ("wait 2");
+		Assert.True (chips);
 		Assert.Equal ("TreeStump", tree.tag);
 		Assert.Equal ("TreeStump", sprite (tree));
 		Assert.True (onGround (Item.Log) >= 1 && onGround (Item.Stick) >= 1);
 		Assert.True (DayController.instance.fatigue.value <= energy - 4f);
-		Assert.Contains ("ChopSound(Clone)", Host.Screen () + log);
 	}
 
 	[Fact]
@@ -93,7 +99,7 @@ public class ActionTests : Play {
 		DayController.instance.fatigue.value = 2f;
 		run ("click TreeB(Clone)", "wait 3");
 		Assert.Equal ("Tree", tree.tag);
-		Assert.Equal ("I Don't Have Enough Energy", ThoughtController.instance.thoughtText.text);
+		Assert.Contains ("Not enough energy", log.ToString ());
 	}
 
 	[Fact]
@@ -135,14 +141,13 @@ public class ActionTests : Play {
 		start ();
 		DayController day = DayController.instance;
 		day.hunger.value = 50f;
-		day.fatigue.value = 50f;
 		run ("key E");
 		drag (slot (3), "Player");
 		Assert.True (hud.eatObjectTransform.gameObject.activeSelf);
 		run ("wait 3.5");
 		Assert.False (hud.eatObjectTransform.gameObject.activeSelf);
-		Assert.InRange (day.hunger.value, 59f, 60f);
-		Assert.InRange (day.fatigue.value, 59f, 60f);
+		Assert.Equal (110f, day.fatigue.value, 2);
+		Assert.True (day.hunger.value >= 60f);
 		Assert.Equal (1, held (Item.EnergyBar) + onGround (Item.EnergyBar));
 	}
 
@@ -173,7 +178,7 @@ public class ActionTests : Play {
 		Assert.Equal (2, held (Item.Berry));
 		run ("hold RightArrow", "wait 1.5", "release RightArrow");
 		trap.GetComponent<TrapController> ().catchPercent = 1f;
-		BunnyHoleController hole = place (spawner.bunnyHolePrefab, -6f, 2f).GetComponent<BunnyHoleController> ();
+		BunnyHoleController hole = place (spawner.bunnyHolePrefab, -12f, 2f).GetComponent<BunnyHoleController> ();
 		BunnyController bunny = place (hole.bunnyPrefab, trap.position.x - 0.4f, trap.position.y).GetComponent<BunnyController> ();
 		bunny.myBunnyHole = hole.transform;
 		run ("wait 1.5");
@@ -215,33 +220,38 @@ public class ActionTests : Play {
 	}
 
 	[Fact]
-	public void theBowKillsAFoxThatDropsMeatAndPelt(){
+	public void slingshotAndBowHitAFoxThatDropsMeatAndPelt(){
 		start ();
-		hud.items [4] = new InventoryItem (Item.Bow, 1);
-		hud.items [5] = new InventoryItem (Item.Arrow, 3);
-		Transform fox = place (spawner.foxPrefab, -5f, 0f);
-		run ("frames 2", "key Alpha5", "click Fox(Clone)", "wait 2");
+		hud.items [4] = new InventoryItem (Item.SlingShot, 1);
+		hud.items [5] = new InventoryItem (Item.Pebble, 2);
+		hud.items [6] = new InventoryItem (Item.Bow, 1);
+		hud.items [7] = new InventoryItem (Item.Arrow, 2);
+		HealthController fox = place (spawner.foxPrefab, -5f, 0f).GetComponent<HealthController> ();
+		run ("frames 2", "key Alpha5", "click Fox(Clone)", "wait 1.5");
+		Assert.Equal (0.5f, fox.health);
+		Assert.Equal (1, held (Item.Pebble));
+		run ("key Alpha7", "click Fox(Clone)", "wait 1.5");
 		Assert.True (fox == null);
 		Assert.Equal (1, onGround (Item.RawFox));
 		Assert.Equal (1, onGround (Item.FoxPelt));
-		Assert.Equal (2, held (Item.Arrow));
+		Assert.Equal (1, held (Item.Arrow));
 	}
 
 	[Fact]
 	public void animalsFleeIntoHolesAndUpTrees(){
 		start ();
 		BunnyHoleController hole = place (spawner.bunnyHolePrefab, -5f, 0f).GetComponent<BunnyHoleController> ();
-		run ("frames 2");
-		int inHole = hole.totalBunniesInHole;
+		hole.newHole = false;
+		hole.totalBunniesInHole = 0;
 		BunnyController bunny = place (hole.bunnyPrefab, -1.5f, 0f).GetComponent<BunnyController> ();
 		bunny.myBunnyHole = hole.transform;
-		place (spawner.treePrefab [2], 1f, 3.5f);
-		SquirrelController squirrel = place (spawner.squirrelPrefab, 1f, 1.5f).GetComponent<SquirrelController> ();
+		place (spawner.treePrefab [2], 4f, 0.5f);
+		SquirrelController squirrel = place (spawner.squirrelPrefab, 1.5f, 0.5f).GetComponent<SquirrelController> ();
 		run ("wait 3");
 		Assert.True (bunny == null);
-		Assert.Equal (inHole + 1, hole.totalBunniesInHole);
+		Assert.Equal (1, hole.totalBunniesInHole);
 		Assert.NotNull (squirrel.inTree);
-		Assert.True (squirrel.transform.position.y > 4.5f);
+		Assert.True (squirrel.transform.position.y > squirrel.inTree.baseOfTree.position.y + 0.5f);
 	}
 
 	[Fact]

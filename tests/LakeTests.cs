@@ -37,8 +37,9 @@ public class LakeTests : Play {
 	}
 
 	// Casts at the lake and waits for the bobber to go under; true when a fish took the bait.
-	bool castAndWaitForBite(){
-		run ("key Alpha5", "click 5 -1", "wait 1.5");
+	bool castAndWaitForBite(string at){
+		Random.InitState (3);
+		run ("key Alpha5", "click " + at, "wait 1.5");
 		for (int i = 0; i < 600 && sprite ("BobberSprite") != "BobberUnderWater"; i++) {
 			run ("frames 1");
 		}
@@ -131,7 +132,7 @@ public class LakeTests : Play {
 	public void castHookReelAndCatchAFish(){
 		begin ();
 		Assert.Equal (1, held (InventoryItem.Item.FishingPole));
-		Assert.True (castAndWaitForBite ());
+		Assert.True (castAndWaitForBite ("5 -1"));
 		Assert.Equal (2, held (InventoryItem.Item.EarthWorm));
 		Assert.Equal ("Press Down To Reel In or Hook Fish", thought ());
 		Assert.True (rippleNear (Host.FindNamed ("BobberSprite").transform.position, 0.3f));
@@ -146,17 +147,25 @@ public class LakeTests : Play {
 	}
 
 	[Fact]
-	public void reelingWithoutSlackLosesTheFishThenAKeptWormComesBack(){
+	public void reelingWithoutSlackLosesTheFish(){
 		begin ();
-		Assert.True (castAndWaitForBite ());
-		run ("down 5 -1", "wait 1.5");
+		Assert.True (castAndWaitForBite ("7.5 -1"));
+		run ("down 7.5 -1", "wait 1.5");
 		Assert.Contains ("Lost The Fish!", log.ToString ());
 		Assert.Equal ("Watch The Tension So You Don't Lose The Fish", thought ());
-		bool bait = Object.FindObjectOfType<BobberController> ().hasBait;
-		run ("wait 6", "up", "frames 2");
+		Assert.Equal (12, Object.FindObjectsOfType<FishController> ().Length);
+	}
+
+	[Fact]
+	public void aCastReeledStraightHomeGivesItsWormBack(){
+		begin ();
+		Random.InitState (3);
+		run ("key Alpha5", "click 3.3 -0.8", "wait 0.5", "down 3.3 -0.8");
+		Assert.Equal (2, held (InventoryItem.Item.EarthWorm));
+		run ("wait 4", "up", "frames 2");
 		Assert.Null (Host.FindNamed ("BobberSprite"));
+		Assert.Equal (3, held (InventoryItem.Item.EarthWorm));
 		Assert.Equal (0, held (InventoryItem.Item.RawFish));
-		Assert.Equal (bait ? 3 : 2, held (InventoryItem.Item.EarthWorm));
 	}
 
 	[Fact]

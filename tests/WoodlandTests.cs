@@ -44,6 +44,16 @@ public class WoodlandTests : Play {
 	}
 
 	[Fact]
+	public void newGameFromTheMenuBeginsTheDay(){
+		run ("scene MainMenu", "wait 0.5", "click New Game", "wait 1.2", "button Woodland Dot", "button Go Woodland", "wait 20");
+		Assert.Equal ("Woodland", Application.loadedLevelName);
+		run ("wait 3", "click QuoteText", "frames 2");
+		Assert.False (DayController.instance.night);
+		Assert.Null (Host.FindNamed ("QuoteText"));
+		Assert.Equal (InventoryItem.Item.Axe, item (0));
+	}
+
+	[Fact]
 	public void viewControlsOpensTheControlsScreens(){
 		run ("scene Woodland", "wait 3", "click ViewControls");
 		Assert.True (MainMenuController.instance.controlsOpen);

@@ -167,7 +167,7 @@ namespace UnityEngine {
 
 		internal static void LoadNow(string scene) {
 			foreach (GameObject go in objects.ToArray())
-				if (!go.destroyed && go.transform.m_Parent == null && !go.dontDestroy) DestroyNow(go);
+				if (!go.destroyed && go.transform.m_Parent == null && !go.dontDestroy && !go.prefab) DestroyNow(go);
 			Compact();
 			Application.m_LoadedLevelName = scene;
 			building = true;
