@@ -122,8 +122,11 @@ public class ActionTests : Play {
 		FireController fire = GameObject.Find ("FirePit").GetComponent<FireController> ();
 		hud.items [4] = new InventoryItem (Item.Log, 4);
 		hud.items [5] = new InventoryItem (Item.RawRabbit, 1);
-		run ("key Alpha5", "click FirePit", "wait 2", "click FirePit", "wait 2");
-		Assert.Equal (2f, fire.totalLogs);
+		hud.items [6] = new InventoryItem (Item.Stick, 1);
+		run ("key Alpha5", "click FirePit", "wait 2", "click FirePit", "wait 2", "key E");
+		drag (slot (6), "FirePit");
+		run ("wait 2");
+		Assert.Equal (2.2f, fire.totalLogs, 3);
 		run ("key Alpha2", "click FirePit", "wait 2");
 		Assert.True (fire.onFire);
 		Assert.Equal (2, held (Item.Match));

@@ -4,6 +4,10 @@ using Xunit;
 // Jobs 32-33: the map pack's lake, and fishing in it.
 public class LakeTests : Play {
 
+	public LakeTests(){
+		CreateTrackController.unusedTracks.Clear ();
+	}
+
 	void begin(){
 		run ("scene WoodlandLake", "wait 2", "click 0 2", "wait 0.5");
 	}
