@@ -73,10 +73,12 @@ public static class WoodlandScene {
 		playerController.hudController = hud;
 		Transform h = hudObject.transform;
 		hud.bagBackgrounds = new Transform[] {
-			background ("BagBackground", 3f, 0.2f, 2.6f, 3f, h), background ("LeftHandBackground", -0.9f, 0f, 0.9f, 0.9f, h),
-			background ("RightHandBackground", 1.075f, 0f, 1.25f, 0.9f, h)
+			background ("BagBackground", 3f, 0.2f, 2.6f, 3f, h), background ("LeftHandBackground", -1.575f, 0.2f, 2.25f, 3f, h),
+			background ("RightHandBackground", 1.075f, 0.2f, 1.25f, 3f, h), background ("PlayerBackground", 0f, 0.2f, 0.9f, 3f, h)
 		};
-		hud.campBackgrounds = new Transform[] { background ("CampBackground", -4.4f, 0f, 3.4f, 2.6f, h) };
+		// Behind the player, so that a press on the player still reaches it while a drag across it stays over the bag.
+		hud.bagBackgrounds [3].position = new Vector3 (0f, 0.2f, 0.5f);
+		hud.campBackgrounds = new Transform[] { background ("CampBackground", -4.4f, 0.2f, 3.4f, 3f, h) };
 		hud.craftBackgrounds = new Transform[] { background ("CraftBackground", 3f, 2.65f, 2.6f, 1.9f, h) };
 		hud.inventorySlots = new Transform[26];
 		for (int i = 0; i < 26; i++) {

@@ -8,6 +8,8 @@ public abstract class Play : IDisposable {
 	protected readonly StringWriter log = new StringWriter ();
 
 	protected Play(){
+		// Points typed as text read the same on every machine.
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 		Host.Reset ();
 		Host.DataPath = Directory.CreateTempSubdirectory ("game").FullName;
 		Host.Out = log;
@@ -24,5 +26,6 @@ public abstract class Play : IDisposable {
 	public void Dispose(){
 		Host.Reset ();
 		Host.Out = Console.Out;
+		Directory.Delete (Host.DataPath, true);
 	}
 }

@@ -216,7 +216,8 @@ public class WoodlandTests : Play {
 		begin ();
 		run ("key E");
 		Assert.True (renderer ("CampBackground").enabled);
-		drag ("Slot1", "Slot11");
+		// Across the hands and the player, the bag stays open all the way to the store.
+		run ("mouse Slot1", "down Slot1", "mouse 1 0", "mouse 0 0", "mouse -1 0", "mouse -2.5 0", "mouse Slot11", "up", "frames 2");
 		Assert.Equal (InventoryItem.Item.Match, item (11));
 		run ("key E", "hold RightArrow", "wait 2", "release RightArrow", "key E");
 		Assert.True (hud.open);

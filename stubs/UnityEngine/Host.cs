@@ -194,7 +194,7 @@ namespace UnityEngine {
 						if (best == null || b.transform.position.z < best.transform.position.z || (b.transform.position.z == best.transform.position.z && b.id > best.id)) best = b;
 					}
 					if (best == null) throw new ArgumentException("No button named " + rest);
-					best.onClick.Invoke();
+					try { best.onClick.Invoke(); } catch (Exception e) { Engine.LogException(e); }
 					Step();
 					break;
 				}
