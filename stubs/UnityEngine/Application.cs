@@ -28,7 +28,6 @@ namespace UnityEngine {
 	public class AsyncOperation : YieldInstruction {
 		bool m_Done;
 		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Done ? 1f : 0f; } }
 		internal void Finish() { m_Done = true; }
 	}
 
@@ -59,8 +58,6 @@ namespace UnityEngine {
 		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
 		public static int GetInt(string key) { int v; return int.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : 0; }
 		public static float GetFloat(string key) { float v; return float.TryParse(Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0f; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 		static void Save() {
 			Directory.CreateDirectory(Host.DataPath);
 			List<string> lines = new List<string>();

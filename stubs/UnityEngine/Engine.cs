@@ -14,7 +14,7 @@ namespace UnityEngine {
 		internal static List<Collider2D> colliders = new List<Collider2D>();
 		internal static List<Rigidbody2D> bodies = new List<Rigidbody2D>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
-		internal static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+		internal static List<Object> destroyQueue = new List<Object>();
 		internal static bool building, removed;
 		internal static string pendingScene;
 		internal static AsyncOperation pendingLoad;
@@ -151,9 +151,9 @@ namespace UnityEngine {
 				if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; continue; }
 				if (co.Ready) co.Step();
 			}
-			List<KeyValuePair<Object, float>> due = destroyQueue.FindAll(d => d.Value <= Time.time);
-			destroyQueue.RemoveAll(d => d.Value <= Time.time);
-			foreach (KeyValuePair<Object, float> d in due) DestroyNow(d.Key);
+			List<Object> due = destroyQueue;
+			destroyQueue = new List<Object>();
+			foreach (Object d in due) DestroyNow(d);
 			if (pendingScene != null) {
 				string scene = pendingScene;
 				AsyncOperation op = pendingLoad;

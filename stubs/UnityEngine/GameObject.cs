@@ -13,7 +13,6 @@ namespace UnityEngine {
 		[NonSerialized] internal bool prefab, dontDestroy;
 
 		internal GameObject(bool raw) { }
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) {
 			this.name = name;
 			Engine.objects.Add(this);
@@ -99,7 +98,6 @@ namespace UnityEngine {
 		public Transform transform { get { return m_GameObject.m_Transform; } }
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		internal virtual void OnWake() { }
 	}
 

@@ -88,7 +88,6 @@ namespace UnityEngine {
 			Input.touch.phase = phase;
 			Input.touching = true;
 		}
-		public static void EndTouch() { Input.touching = false; }
 
 		// What the main camera sees: one line per active object with a visible renderer, UI Text or Image.
 		public static string Screen() {

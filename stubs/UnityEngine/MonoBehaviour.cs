@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (part: MonoBehaviour, coroutines and yield instructions).
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine {
@@ -40,25 +39,21 @@ namespace UnityEngine {
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public abstract class CustomYieldInstruction : IEnumerator {
+	public abstract class CustomYieldInstruction {
 		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
 	}
 
 	public sealed class Coroutine : YieldInstruction {
 		internal MonoBehaviour owner;
 		internal string method;
 		internal bool done;
-		Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		IEnumerator routine;
 		object wait;
 		int waitFrame;
 		float waitUntil;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string method) {
-			this.owner = owner; this.method = method;
-			stack.Push(routine);
+			this.owner = owner; this.method = method; this.routine = routine;
 		}
 
 		internal bool Ready {
@@ -67,28 +62,20 @@ namespace UnityEngine {
 				if (wait is WaitForSeconds) return Time.time >= waitUntil;
 				if (wait is AsyncOperation) return ((AsyncOperation)wait).isDone;
 				if (wait is CustomYieldInstruction) return !((CustomYieldInstruction)wait).keepWaiting;
-				if (wait is Coroutine) return ((Coroutine)wait).done;
 				return true;
 			}
 		}
 
-		// Runs to the next yield; a yielded IEnumerator runs as a nested coroutine.
+		// Runs to the next yield.
 		internal void Step() {
-			while (!done) {
-				if (stack.Count == 0) { done = true; return; }
-				IEnumerator e = stack.Peek();
-				bool more;
-				try { more = e.MoveNext(); }
-				catch (Exception ex) { Engine.LogException(ex); done = true; return; }
-				if (done || owner.destroyed || !owner.gameObject.activeInHierarchy) { done = true; return; }
-				if (!more) { stack.Pop(); continue; }
-				object y = e.Current;
-				if (y is IEnumerator && !(y is CustomYieldInstruction)) { stack.Push((IEnumerator)y); continue; }
-				wait = y;
-				waitFrame = Time.frameCount;
-				if (y is WaitForSeconds) waitUntil = Time.time + ((WaitForSeconds)y).seconds;
-				return;
-			}
+			if (done) return;
+			bool more;
+			try { more = routine.MoveNext(); }
+			catch (Exception ex) { Engine.LogException(ex); done = true; return; }
+			if (!more || done || owner.destroyed || !owner.gameObject.activeInHierarchy) { done = true; return; }
+			wait = routine.Current;
+			waitFrame = Time.frameCount;
+			if (wait is WaitForSeconds) waitUntil = Time.time + ((WaitForSeconds)wait).seconds;
 		}
 	}
 }

@@ -17,7 +17,6 @@ namespace UnityEngine {
 			get { Component c = this as Component; return c != null ? c.gameObject.name : m_Name; }
 			set { Component c = this as Component; if (c != null) c.gameObject.name = value; else m_Name = value; }
 		}
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static bool operator ==(Object a, Object b) {
@@ -32,8 +31,7 @@ namespace UnityEngine {
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, position, rotation); }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { if (obj != null) Engine.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
+		public static void Destroy(Object obj) { if (obj != null) Engine.destroyQueue.Add(obj); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj) {
 			GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
@@ -51,11 +49,7 @@ namespace UnityEngine {
 		}
 		static Object[] FindObjectsOfType(Type type) {
 			List<Object> found = new List<Object>();
-			if (typeof(GameObject).IsAssignableFrom(type)) {
-				foreach (GameObject go in Engine.objects) if (go.InScene && go.activeInHierarchy) found.Add(go);
-			} else {
-				foreach (Component c in Engine.components) if (!c.destroyed && type.IsInstanceOfType(c) && c.gameObject.InScene && c.gameObject.activeInHierarchy) found.Add(c);
-			}
+			foreach (Component c in Engine.components) if (!c.destroyed && type.IsInstanceOfType(c) && c.gameObject.InScene && c.gameObject.activeInHierarchy) found.Add(c);
 			return found.ToArray();
 		}
 

@@ -40,9 +40,8 @@ namespace UnityEngine {
 
 	public struct RaycastHit2D {
 		Collider2D m_Collider;
-		public Vector2 point;
-		public float distance;
-		internal RaycastHit2D(Collider2D c, Vector2 point, float distance) { m_Collider = c; this.point = point; this.distance = distance; }
+		internal float distance;
+		internal RaycastHit2D(Collider2D c, float distance) { m_Collider = c; this.distance = distance; }
 		public Collider2D collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 		public static implicit operator bool(RaycastHit2D hit) { return hit.m_Collider != null; }
@@ -83,7 +82,7 @@ namespace UnityEngine {
 			if (direction.sqrMagnitude < 1e-12f) {
 				List<Collider2D> holding = Colliders(layerMask, origin, origin).FindAll(c => c.OverlapPoint(origin));
 				holding.Sort(ByDepth);
-				foreach (Collider2D c in holding) hits.Add(new RaycastHit2D(c, origin, 0));
+				foreach (Collider2D c in holding) hits.Add(new RaycastHit2D(c, 0));
 				return hits.ToArray();
 			}
 			Vector2 dir = direction.normalized;
@@ -92,7 +91,7 @@ namespace UnityEngine {
 			foreach (Collider2D c in Colliders(layerMask, Vector2.Min(origin, end), Vector2.Max(origin, end))) {
 				if (c.OverlapPoint(origin)) continue;
 				float t = Entry(c, origin, dir, length);
-				if (t >= 0) hits.Add(new RaycastHit2D(c, origin + dir * t, t));
+				if (t >= 0) hits.Add(new RaycastHit2D(c, t));
 			}
 			hits.Sort((a, b) => a.distance != b.distance ? a.distance.CompareTo(b.distance) : ByDepth(a.collider, b.collider));
 			return hits.ToArray();

@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine (part: Transform; rotation does not move children).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
 
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		internal Vector3 m_LocalPosition;
 		internal Quaternion m_LocalRotation = Quaternion.identity;
 		internal Vector3 m_LocalScale = Vector3.one;
@@ -14,7 +13,6 @@ namespace UnityEngine {
 		internal Transform() { }
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 		public Vector3 lossyScale { get { Vector3 p, s; World(out p, out s); return s; } }
 
@@ -62,7 +60,6 @@ namespace UnityEngine {
 		}
 		public int childCount { get { return m_Children.Count; } }
 		public Transform GetChild(int index) { return m_Children[index]; }
-		public IEnumerator GetEnumerator() { return new List<Transform>(m_Children).GetEnumerator(); }
 
 		public void Translate(Vector3 v) { position += v; }
 	}
