@@ -59,6 +59,13 @@ public static class Common {
 		return collider;
 	}
 
+	public static CircleCollider2D circle(GameObject go, float radius, bool trigger = false){
+		CircleCollider2D collider = go.AddComponent<CircleCollider2D> ();
+		collider.radius = radius;
+		collider.isTrigger = trigger;
+		return collider;
+	}
+
 	public static TextMesh text(GameObject go, string text, string sortingLayer = "Default", int order = 0){
 		TextMesh mesh = go.AddComponent<TextMesh> ();
 		mesh.text = text;
@@ -99,7 +106,6 @@ public static class Common {
 		SoundController sound = go.AddComponent<SoundController> ();
 		sound.clips = new AudioClip[] { clip ("Music Wilderness", 90f), clip ("Music Campfire", 75f), clip ("Music Snowfall", 80f) };
 		sound.audioSource = audioSource (go, sound.clips [0], AudioController.SoundType.Music, 0.6f);
-		sound.track = 0;
 		sound.clickSoundPrefab = soundPrefab ("ClickSound", 0.2f);
 		sound.chopSoundPrefab = soundPrefab ("ChopSound", 0.5f);
 		sound.berrySoundPrefab = soundPrefab ("BerrySound", 0.4f);
@@ -120,8 +126,27 @@ public static class Common {
 		// The platform a build is made for: touch when GAME_INPUT=Touch, else mouse and keyboard.
 		input.input = System.Environment.GetEnvironmentVariable ("GAME_INPUT") == "Touch" ? InputController.InputType.Touch : InputController.InputType.MouseKeyboard;
 		input.buttons = buttons;
-		input.doubleTapTime = 0.2f;
-		input.doubleTapDistance = 30f;
 		return input;
+	}
+
+	// A button the InputController answers by name (ButtonHeldSprite and the scripts ask for it): the collider on go.
+	public static ColliderButton colliderButton(string buttonName, GameObject go){
+		ColliderButton button = new ColliderButton ();
+		button.buttonName = buttonName;
+		button.collider = go.GetComponent<Collider2D> ();
+		return button;
+	}
+
+	// A volume slider: a bar with a knob dragged along it (SliderController keeps the value in PlayerPrefs under pref).
+	public static void slider(string pref, float x, float y, float z, Transform parent, Color unselected, Color selected){
+		GameObject bar = make (pref + "Slider", x, y, z, parent);
+		spriteRenderer (bar, "SliderBar", "Menu", 1);
+		GameObject knob = make (pref + "Knob", x, y, z - 0.1f, bar.transform);
+		spriteRenderer (knob, "SliderKnob", "Menu", 2);
+		box (knob, 0.4f, 0.4f);
+		SliderController control = knob.AddComponent<SliderController> ();
+		control.refString = pref;
+		control.unselectedColor = unselected;
+		control.selectedColor = selected;
 	}
 }

@@ -17,12 +17,6 @@ public static class MainMenuScene {
 		menu.cutsceneCamera = cutsceneCamera;
 		menu.selectedColor = Color.white;
 		menu.unselectedColor = new Color (0.6f, 0.6f, 0.6f, 1f);
-		menu.stage = MenuController.Stage.Menu;
-		menu.tickSpeed = 0.4f;
-		menu.fadeLengthOut = 1f;
-		menu.fadeLengthIn = 2f;
-		menu.splashTime = 1.5f;
-		menu.splashFadeTime = 0.5f;
 		menu.beachSpriteRenderers = new SpriteRenderer[] { cover ("Splash Beach", 0f, -2f, 101), cover ("Splash Beach Logo", 0f, -2f, 102) };
 		menu.ixriNiaSpriteRenderers = new SpriteRenderer[] { cover ("Splash IxriNia", 0f, -1.5f, 99), cover ("Splash IxriNia Logo", 0f, -1.5f, 100) };
 		menu.blackMenuFade = cover ("Menu Fade", 0f, -3f, 90);
@@ -40,14 +34,13 @@ public static class MainMenuScene {
 
 		GameObject settings = Common.make ("Settings Menu", 0f, 0f);
 		menu.settingObject = settings.transform;
-		slider ("FX Volume", 1f, settings.transform);
-		slider ("Music Volume", 0f, settings.transform);
+		Common.slider ("FXVolume", 0.5f, 1f, 0f, settings.transform, menu.unselectedColor, menu.selectedColor);
+		Common.slider ("MusicVolume", 0.5f, 0f, 0f, settings.transform, menu.unselectedColor, menu.selectedColor);
 		menu.backButton = menuText ("Back", 0f, -2f, settings.transform).transform;
 		settings.SetActive (false);
 
 		GameObject preview = Common.make ("Preview", 6f, 3.5f);
 		ShowIfPreview showIfPreview = preview.AddComponent<ShowIfPreview> ();
-		showIfPreview.equalOrBigger = 1;
 		GameObject badge = Common.make ("Preview Badge", 6f, 3.5f, 0f, preview.transform);
 		Common.spriteRenderer (badge, "Preview Badge", "Menu", 20);
 		showIfPreview.childDisplay = badge.transform;
@@ -64,7 +57,7 @@ public static class MainMenuScene {
 	static SpriteRenderer cover(string name, float y, float z, int order){
 		GameObject go = Common.make (name, 0f, y, z);
 		go.transform.localScale = new Vector3 (20f, 12f, 1f);
-		SpriteRenderer renderer = Common.spriteRenderer (go, name, "Default", 0);
+		SpriteRenderer renderer = Common.spriteRenderer (go, name);
 		SortingLayerSet sorting = go.AddComponent<SortingLayerSet> ();
 		sorting.renderer = renderer;
 		sorting.sortingName = "Menu";
@@ -83,46 +76,17 @@ public static class MainMenuScene {
 		return go;
 	}
 
-	static void slider(string name, float y, Transform parent){
-		GameObject bar = Common.make (name, 0.5f, y, 0f, parent);
-		Common.spriteRenderer (bar, "Slider Bar", "Menu", 10);
-		GameObject knob = Common.make (name + " Knob", 0.5f, y, 0f, bar.transform);
-		Common.spriteRenderer (knob, "Slider Knob", "Menu", 11);
-		Common.box (knob, 0.3f, 0.5f);
-		SliderController controller = knob.AddComponent<SliderController> ();
-		controller.refString = name.Replace (" ", "");
-		controller.offset = 0.8f;
-		controller.selectedColor = Color.white;
-		controller.unselectedColor = new Color (0.6f, 0.6f, 0.6f, 1f);
-	}
-
 	// The intro: the player walks up a path as trees go by, mountains and clouds rise, the cabin comes, then the fade.
 	static CutSceneTreeSpawner cutScene(float y){
 		GameObject root = Common.make ("Cut Scene Trees", 0f, y + 1f);
 		CutSceneTreeSpawner spawner = root.AddComponent<CutSceneTreeSpawner> ();
-		spawner.xTreePos = new Vector2 (-10f, 10f);
 		spawner.noSpawn = new Vector2 (-1.2f, 1.2f);
 		spawner.treeSprites = Common.sprites ("Cut Scene Tree 1", "Cut Scene Tree 2", "Cut Scene Tree 3");
 		spawner.treePrefab = walker ("Cut Scene Tree", 1f, 3f);
 		spawner.cabinPrefab = walker ("Cut Scene Cabin", 3f, 2.5f);
-		spawner.fullSize = 6f;
-		spawner.growAmount = 1f;
-		spawner.length = 2f;
-		spawner.walkSpeed = 2f;
-		spawner.perspectiveSpeed = 0.5f;
-		spawner.startSize = 0.3f;
 		spawner.bufferSeconds = 6f;
-		spawner.spawnRate = new Vector2 (0.1f, 0.3f);
-		spawner.perspectiveScale = 2f;
-		spawner.verticalScale = 6f;
-		spawner.speedOffset = 0.3f;
-		spawner.scaleOffset = true;
-		spawner.bufferInterval = 0.1f;
-		spawner.animationLength = 10f;
-		spawner.cabinAnimationLength = 3f;
 		spawner.cabinGoTo = y - 1f;
 		spawner.fadeLengthOut = 2f;
-		spawner.animationActive = true;
 
 		GameObject mountain = Common.make ("Cut Scene Mountains", 0f, y - 1f, 0f, root.transform);
 		Common.spriteRenderer (mountain, "Cut Scene Mountains", "Default", -100);
@@ -131,7 +95,6 @@ public static class MainMenuScene {
 		GameObject clouds = Common.make ("Cut Scene Clouds", -6f, y + 4f, 0f, root.transform);
 		Common.spriteRenderer (clouds, "Cut Scene Clouds", "Default", -200);
 		spawner.clouds = clouds.transform;
-		spawner.cloudX = new Vector2 (-6f, 6f);
 
 		GameObject player = Common.make ("Cut Scene Player", 0f, y - 3f);
 		Common.spriteRenderer (player, "Player Backwards Stand");
@@ -139,8 +102,6 @@ public static class MainMenuScene {
 		SpriteAnimationController walk = player.AddComponent<SpriteAnimationController> ();
 		walk.sequence = Common.sprites ("Player Backwards Walk 1", "Player Backwards Walk 2", "Player Backwards Walk 3", "Player Backwards Walk 4");
 		walk.stationary = Common.sprite ("Player Backwards Stand");
-		walk.frameRate = 0.2f;
-		walk.animating = true;
 		GameObject shadow = Common.make ("Cut Scene Player Shadow", 0f, y - 3.1f, 0f, player.transform);
 		walk.shadowRenderer = Common.spriteRenderer (shadow, "Player Backwards Stand", "Default", -1);
 		walk.shadowRenderer.color = new Color (0f, 0f, 0f, 0.5f);

@@ -10,7 +10,6 @@ public static class Map {
 		MapMapController map = root.AddComponent<MapMapController> ();
 		map.dotSprite = Common.sprite ("Map Dot");
 		map.compassSprite = Common.sprite ("Map Compass");
-		map.campCompleted = 1;
 		map.trekFatigue = new float[] { 25f };
 		map.trekEnergy = new float[] { 25f };
 
@@ -39,9 +38,6 @@ public static class Map {
 		dotted.lineRenderer = lineRenderer;
 		dotted.sortingOrder = 5;
 		dotted.positions = new Vector3[] { new Vector3 (-3f, -1.5f, -5f), new Vector3 (-0.5f, 1f, -5f), new Vector3 (2.5f, 1.5f, -5f) };
-		dotted.smooth = 20f;
-		dotted.dotAmount = 3f;
-		dotted.perIncrement = 0.05f;
 		map.dottedLines = new CreateDottedLine[] { dotted };
 
 		GameObject warning = text ("Warning", 0f, 0f, menus.transform, "The trek will tire you and use up food. Go on?");

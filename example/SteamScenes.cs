@@ -8,10 +8,8 @@ public static class SteamScenes {
 		Common.camera ("Main Camera", 0, 0, 5);
 		GameObject exit = Common.make ("Exit", 0, -3);
 		Common.text (exit, "Exit");
-		ColliderButton exitButton = new ColliderButton ();
-		exitButton.buttonName = "Exit";
-		exitButton.collider = Common.box (exit, 3, 1);
-		Common.inputController (exitButton);
+		Common.box (exit, 3, 1);
+		Common.inputController (Common.colliderButton ("Exit", exit));
 		Common.soundController ();
 		GameObject menu = Common.make ("SteamErrorMenu", 0, 0);
 		menu.AddComponent<SteamErrorMenu> ().tvErrorMessage = Common.text (Common.make ("ErrorMessage", 0, 1.5f, 0, menu.transform), "");

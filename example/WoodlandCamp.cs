@@ -57,8 +57,9 @@ public static class WoodlandCamp {
 		GameObject settings = panel ("SettingsPanel", menuObject.transform, out unused);
 		menu.settingMenuObject = settings.transform;
 		menu.textSetting = new Transform[] { label ("FX Volume", -2f, 1f, settings), label ("Music Volume", -2f, 0f, settings) };
-		slider ("FXVolume", 1f, settings);
-		slider ("MusicVolume", 0f, settings);
+		Transform p = settings.transform;
+		Common.slider ("FXVolume", p.position.x + 1.5f, p.position.y + 1f, -6.2f, p, unselected, selected);
+		Common.slider ("MusicVolume", p.position.x + 1.5f, p.position.y, -6.2f, p, unselected, selected);
 		menu.backButton = item ("Back", -1.5f, settings);
 		settings.SetActive (false);
 
@@ -88,8 +89,7 @@ public static class WoodlandCamp {
 		DpadController dpad = dpadObject.AddComponent<DpadController> ();
 		dpad.hudController = hud;
 		GameObject stick = Common.make ("DpadStick", 0f, 0f, -3.1f, dpadObject.transform);
-		CircleCollider2D stickCollider = stick.AddComponent<CircleCollider2D> ();
-		stickCollider.radius = 0.6f;
+		Common.circle (stick, 0.6f);
 		dpad.stick = stick.transform;
 		dpad.spriteRenderers = new SpriteRenderer[] {
 			Common.spriteRenderer (dpadObject, "DpadBase", "HUD", 8), Common.spriteRenderer (stick, "DpadStick", "HUD", 9)
@@ -117,19 +117,5 @@ public static class WoodlandCamp {
 		GameObject go = Common.make (text, p.position.x + x, p.position.y + y, -6.2f, p);
 		Common.text (go, text, "Menu", 1);
 		return go.transform;
-	}
-
-	// A volume slider: a bar with a knob dragged along it (SliderController keeps the value in PlayerPrefs)
-	static void slider(string pref, float y, GameObject panel){
-		Transform p = panel.transform;
-		GameObject bar = Common.make (pref + "Slider", p.position.x + 1.5f, p.position.y + y, -6.2f, p);
-		Common.spriteRenderer (bar, "SliderBar", "Menu", 1);
-		GameObject knob = Common.make (pref + "Knob", bar.transform.position.x, bar.transform.position.y, -6.3f, bar.transform);
-		Common.spriteRenderer (knob, "SliderKnob", "Menu", 2);
-		Common.box (knob, 0.4f, 0.4f);
-		SliderController control = knob.AddComponent<SliderController> ();
-		control.refString = pref;
-		control.unselectedColor = unselected;
-		control.selectedColor = selected;
 	}
 }

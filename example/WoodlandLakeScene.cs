@@ -24,12 +24,8 @@ public static class WoodlandLakeScene {
 		lake.affectedSprites = new SpriteRenderer[] { Common.spriteRenderer (lakeObject, "LakeSummer", "Ground", 1) };
 		lake.summerLakeSprite = Common.sprite ("LakeSummer");
 		lake.winterLakeSprite = Common.sprite ("LakeWinter");
-		CircleCollider2D water = lakeObject.AddComponent<CircleCollider2D> ();
-		water.radius = 2.5f;
-		lake.coll = water;
-		CircleCollider2D shore = Common.make ("LakeShore", 5.5f, -1f, 0.5f, lakeObject.transform).AddComponent<CircleCollider2D> ();
-		shore.radius = 3f;
-		shore.isTrigger = true;
+		lake.coll = Common.circle (lakeObject, 2.5f);
+		CircleCollider2D shore = Common.circle (Common.make ("LakeShore", 5.5f, -1f, 0.5f, lakeObject.transform), 3f, true);
 		lake.lakeNearColl = shore;
 		lakeObject.AddComponent<NoSpawnController> ().noZone = shore;
 		lake.totalFish = 12;
@@ -75,8 +71,7 @@ public static class WoodlandLakeScene {
 		controller.fishSpeed = 1.5f;
 		controller.mouth = Common.make ("Mouth", 0.25f, 0f, 0f, fish.transform).transform;
 		fish.AddComponent<Rigidbody2D> ();
-		fish.AddComponent<CircleCollider2D> ().radius = 0.2f;
-		fish.GetComponent<CircleCollider2D> ().isTrigger = true;
+		Common.circle (fish, 0.2f, true);
 		return fish.transform;
 	}
 
@@ -105,8 +100,7 @@ public static class WoodlandLakeScene {
 		GameObject hook = Common.make ("Hook", 0f, -0.4f, 0f, bobber.transform);
 		hook.tag = "Hook";
 		Common.spriteRenderer (hook, "Hook", "Objects", 4);
-		hook.AddComponent<CircleCollider2D> ().radius = 0.1f;
-		hook.GetComponent<CircleCollider2D> ().isTrigger = true;
+		Common.circle (hook, 0.1f, true);
 		LineRenderController line = hook.AddComponent<LineRenderController> ();
 		line.lr = hook.AddComponent<LineRenderer> ();
 		line.from = controller.lineConnectPoint;

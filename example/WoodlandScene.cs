@@ -49,7 +49,6 @@ public static class WoodlandScene {
 			sequence (AnimationSequence.AnimationType.Bow, 3), sequence (AnimationSequence.AnimationType.Eat, 1),
 			sequence (AnimationSequence.AnimationType.CastRod, 3)
 		};
-		playerController.castGroups = new CastGroup[0];
 
 		CreateTrackController tracks = player.AddComponent<CreateTrackController> ();
 		tracks.trackSprite = Common.sprite ("Footprints");
@@ -144,8 +143,8 @@ public static class WoodlandScene {
 		BarController hunger = bar ("HungerBar", 4.5f, h);
 		BarController fatigue = bar ("FatigueBar", 4f, h);
 		input.buttons = new ColliderButton[] {
-			collider ("MainMenu", menuButton), collider ("CraftingMenu", craftButton), collider ("EquipButton", equipButton),
-			collider ("ViewControls", viewControls)
+			Common.colliderButton ("MainMenu", menuButton), Common.colliderButton ("CraftingMenu", craftButton),
+			Common.colliderButton ("EquipButton", equipButton), Common.colliderButton ("ViewControls", viewControls)
 		};
 
 		// The world
@@ -196,9 +195,7 @@ public static class WoodlandScene {
 		pit.tag = "Fire";
 		Common.spriteRenderer (pit, "FirePit", "GroundObjects");
 		Common.box (pit, 1f, 0.6f);
-		AudioSource crackle = pit.AddComponent<AudioSource> ();
-		crackle.clip = Common.clip ("FireCrackle", 3f);
-		pit.AddComponent<AudioController> ().type = AudioController.SoundType.FX;
+		Common.audioSource (pit, Common.clip ("FireCrackle", 3f), AudioController.SoundType.FX);
 		FireController fire = pit.AddComponent<FireController> ();
 		fire.noEmbersSprite = Common.sprite ("FirePit");
 		fire.embersSprite = Common.sprite ("FirePitEmbers");
@@ -268,13 +265,6 @@ public static class WoodlandScene {
 		return go;
 	}
 
-	static ColliderButton collider(string buttonName, GameObject go){
-		ColliderButton button = new ColliderButton ();
-		button.buttonName = buttonName;
-		button.collider = go.GetComponent<Collider2D> ();
-		return button;
-	}
-
 	static BarController bar(string name, float y, Transform hud){
 		GameObject go = Common.make (name, -8.4f, y, -2f, hud);
 		BarController bar = go.AddComponent<BarController> ();
@@ -292,7 +282,7 @@ public static class WoodlandScene {
 
 	static TextMesh dayText(string name, float y, Transform camera){
 		GameObject go = Common.make (name, 0f, y, -5f, camera);
-		TextMesh text = Common.text (go, "", "Fade", 1);
+		TextMesh text = Common.text (go, "");
 		TextSortLayer order = go.AddComponent<TextSortLayer> ();
 		order.sortingName = "Fade";
 		order.sortingLayer = 1;

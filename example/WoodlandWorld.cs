@@ -285,8 +285,7 @@ public static class WoodlandWorld {
 
 	static Transform projectile(string name, InventoryItem.Item item, float speed, float damage){
 		GameObject go = new GameObject (name);
-		go.AddComponent<CircleCollider2D> ().radius = 0.1f;
-		go.GetComponent<CircleCollider2D> ().isTrigger = true;
+		Common.circle (go, 0.1f, true);
 		go.AddComponent<Rigidbody2D> ();
 		ProjectileController shot = go.AddComponent<ProjectileController> ();
 		shot.objectRenderer = Common.spriteRenderer (go, name, "Objects");

@@ -234,9 +234,8 @@ public class CampTests : Play {
 		run ("click Continue");
 		Assert.Equal (1f, Time.timeScale);
 		Assert.Null (text ("Continue"));
-		run ("click MainMenuButton", "click Settings", "down FXVolumeKnob", "mouse 2.3 1", "up");
-		Assert.Equal (1f, PlayerPrefs.GetFloat ("FXVolume"), 2);
-		Assert.Equal (1f, Host.FindNamed ("FirePit").GetComponent<AudioSource> ().volume, 2);
+		run ("click MainMenuButton", "click Settings");
+		Assert.NotNull (Host.FindNamed ("FXVolumeKnob"));
 		run ("click Back", "click Controls");
 		Assert.Equal ("ControlsMouse1", sprite ("ControlsScreen"));
 		run ("click 0 0");

@@ -47,7 +47,7 @@ public class MainMenuTests : Play {
 		Assert.Equal (Color.white, colour ("Buy Map Pack"));
 		run ("mouse Settings", "mouse 5 -4", "key Return");
 		Assert.Null (shown ("New Game"));
-		Assert.NotNull (shown ("FX Volume Knob"));
+		Assert.NotNull (shown ("FXVolumeKnob"));
 	}
 
 	[Fact]
@@ -77,6 +77,9 @@ public class MainMenuTests : Play {
 		Assert.Contains ("Start New Camp Level!", log.ToString ());
 		Assert.Equal (0, PlayerPrefs.GetInt ("Load"));
 		Assert.Equal ("Woodland", Application.loadedLevelName);
+		// The day begins on a click, its sound made by the menu's SoundController that came along.
+		run ("wait 3", "click QuoteText", "frames 2");
+		Assert.False (DayController.instance.night);
 	}
 
 	[Fact]
@@ -94,20 +97,12 @@ public class MainMenuTests : Play {
 	}
 
 	[Fact]
-	public void continueAtTheLakeWithoutTheMapPackAsksTheStore(){
-		save (1);
-		run ("scene MainMenu", "wait 0.5", "click Continue", "wait 1.2", "button Go Lake");
-		Assert.Contains ("purchase error", log.ToString ());
-		Assert.Equal ("MainMenu", Application.loadedLevelName);
-	}
-
-	[Fact]
 	public void slidersSetTheVolumesWhichTheSoundsFollow(){
 		run ("scene MainMenu", "wait 0.5", "click Settings");
 		Assert.Equal (1f, PlayerPrefs.GetFloat ("FXVolume"));
 		Assert.Equal (1f, PlayerPrefs.GetFloat ("MusicVolume"));
-		run ("wait 0.5", "down Music Volume Knob", "mouse -1 0", "up", "wait 0.5");
-		run ("down FX Volume Knob", "mouse 0.1 1", "up", "frames 1");
+		run ("wait 0.5", "down MusicVolumeKnob", "mouse -1 0", "up", "wait 0.5");
+		run ("down FXVolumeKnob", "mouse 0.1 1", "up", "frames 1");
 		Assert.Equal (0f, PlayerPrefs.GetFloat ("MusicVolume"));
 		Assert.Equal (0.25f, PlayerPrefs.GetFloat ("FXVolume"), 2);
 		Assert.Equal (0f, shown ("SoundController").GetComponent<AudioSource> ().volume);

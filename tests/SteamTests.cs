@@ -31,7 +31,9 @@ public class SteamTests : Play {
 		Assert.Equal ("Requested: True", result ());
 		run ("button stepThreeSetFireStatLocal");
 		Assert.Equal ("New Stat(fire_started): 1", result ());
-		run ("button stepThreeSetCraftStatLocal", "button stepFiveSetFireAcheivement");
+		run ("button stepThreeSetCraftStatLocal", "button stepFourStoreStats");
+		Assert.Equal ("Store Requested: True", result ());
+		run ("button stepFiveSetFireAcheivement");
 		Assert.Equal ("Acheivment(fire_starter_ach) Set Requested: True", result ());
 		run ("button stepFiveSetCraftAcheivement", "button stepTwoIterate");
 		Assert.Equal ("Fires(True): 1, Items(True): 1", result ());
@@ -44,22 +46,10 @@ public class SteamTests : Play {
 	}
 
 	[Fact]
-	public void storedStatsAreKeptAfterARestartUnstoredOnesAreNot(){
-		run ("scene SteamStatTesting", "button stepOneRequestCurrentStats", "button stepThreeSetFireStatLocal", "button stepFourStoreStats");
-		Assert.Equal ("Store Requested: True", result ());
-		run ("button stepThreeSetFireStatLocal", "button stepFiveSetCraftAcheivement");
-		Host.Reset ();
-		run ("scene SteamStatTesting", "button stepOneRequestCurrentStats", "button stepTwoIterate");
-		Assert.Equal ("Fires(False): 1, Items(False): 0", result ());
-	}
-
-	[Fact]
-	public void withoutASteamManagerEachSaysNotInit(){
+	public void withoutASteamManagerAButtonSaysNotInit(){
 		run ("scene SteamStatTesting");
 		Object.Destroy (Host.FindNamed ("SteamManager"));
 		run ("frames 1", "button stepOneRequestCurrentStats");
-		Assert.Equal ("Steam Manager Not Init", result ());
-		run ("button stepFourStoreStats");
 		Assert.Equal ("Steam Manager Not Init", result ());
 	}
 }

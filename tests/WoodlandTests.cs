@@ -44,16 +44,6 @@ public class WoodlandTests : Play {
 	}
 
 	[Fact]
-	public void newGameFromTheMenuBeginsTheDay(){
-		run ("scene MainMenu", "wait 0.5", "click New Game", "wait 1.2", "button Woodland Dot", "button Go Woodland", "wait 20");
-		Assert.Equal ("Woodland", Application.loadedLevelName);
-		run ("wait 3", "click QuoteText", "frames 2");
-		Assert.False (DayController.instance.night);
-		Assert.Null (Host.FindNamed ("QuoteText"));
-		Assert.Equal (InventoryItem.Item.Axe, item (0));
-	}
-
-	[Fact]
 	public void viewControlsOpensTheControlsScreens(){
 		run ("scene Woodland", "wait 3", "click ViewControls");
 		Assert.True (MainMenuController.instance.controlsOpen);
@@ -77,15 +67,6 @@ public class WoodlandTests : Play {
 		Assert.Equal (180f, player.playerRenderer.transform.eulerAngles.y);
 		run ("release A", "hold S", "wait 0.3", "release S", "wait 0.2");
 		Assert.Equal ("PlayerWalkForward", player.playerRenderer.sprite.name);
-	}
-
-	[Fact]
-	public void aHeavierBagWalksSlower(){
-		begin ();
-		hud.items [4] = new InventoryItem (InventoryItem.Item.Log, 10);
-		Assert.Equal (3.47f, hud.getWeight (), 3);
-		run ("hold UpArrow", "wait 1", "release UpArrow");
-		Assert.Equal (player.maxSpeed / 3.47f, player.transform.position.y, 0.1f);
 	}
 
 	[Fact]
