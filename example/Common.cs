@@ -8,7 +8,7 @@ public static class Common {
 
 	public static Sprite sprite(string name){
 		Sprite found;
-		if (!made.TryGetValue (name, out found) || found == null) {
+		if (!made.TryGetValue (name, out found)) {
 			found = new Sprite ();
 			found.name = name;
 			made [name] = found;

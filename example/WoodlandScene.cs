@@ -53,11 +53,11 @@ public static class WoodlandScene {
 		CreateTrackController tracks = player.AddComponent<CreateTrackController> ();
 		tracks.trackSprite = Common.sprite ("Footprints");
 		tracks.trackPlacement = Common.make ("TrackPlacement", 0f, -0.55f, 0f, player.transform).transform;
-		GameObject track = Common.make ("Track", 0f, 0f);
+		GameObject track = Common.prefab ("Track");
 		TrackController trackController = track.AddComponent<TrackController> ();
 		trackController.renderer = Common.spriteRenderer (track, "Footprints", "Ground");
 		trackController.startColor = new Color (1f, 1f, 1f, 0.6f);
-		tracks.trackPrefab = Host.MarkPrefab (track).transform;
+		tracks.trackPrefab = track.transform;
 
 		GameObject feet = Common.make ("PlayerFeet", 0f, -0.55f, 0.01f, player.transform);
 		feet.tag = "PlayerFeet";
@@ -291,7 +291,7 @@ public static class WoodlandScene {
 
 	// An inventory item: its own sprite, its amount and its shadow on the ground; layer 8 for the HUD's drag ray.
 	static Transform itemPrefab(){
-		GameObject item = Common.make ("Item", 0f, 0f);
+		GameObject item = Common.prefab ("Item");
 		item.tag = "DroppedItem";
 		item.layer = 8;
 		Common.spriteRenderer (item, null, "HUD", 3);
@@ -304,6 +304,6 @@ public static class WoodlandScene {
 		Common.spriteRenderer (shadow, "ItemShadow", "GroundObjects");
 		shadow.SetActive (false);
 		index.shadow = shadow.transform;
-		return Host.MarkPrefab (item).transform;
+		return item.transform;
 	}
 }

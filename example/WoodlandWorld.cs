@@ -114,17 +114,14 @@ public static class WoodlandWorld {
 		return recipe;
 	}
 
+	// A prefab with its sprite and, when width > 0, a box standing on its foot.
 	static GameObject thing(string name, string spriteName, string layer, float width, float height, bool trigger){
-		GameObject go = new GameObject (name);
+		GameObject go = Common.prefab (name);
 		Common.spriteRenderer (go, spriteName, layer);
 		if (width > 0) {
 			Common.box (go, width, height, trigger).offset = new Vector2 (0, height / 2);
 		}
 		return go;
-	}
-
-	static Transform prefab(GameObject go){
-		return Host.MarkPrefab (go).transform;
 	}
 
 	static Transform seasonal(string name, string summer, string winter, string layer, float width, float height, bool trigger, bool shadow){
@@ -135,7 +132,7 @@ public static class WoodlandWorld {
 		BasicSeasonObject season = go.AddComponent<BasicSeasonObject> ();
 		season.sprites = new Sprite[] { Common.sprite (summer), winter == null ? null : Common.sprite (winter) };
 		season.affectedSprites = new SpriteRenderer[] { go.GetComponent<SpriteRenderer> () };
-		return prefab (go);
+		return go.transform;
 	}
 
 	static Transform tree(string name, float height){
@@ -158,7 +155,7 @@ public static class WoodlandWorld {
 			Common.make ("LimbEnd", -0.8f, height * 0.6f, 0, go.transform).transform,
 			Common.make ("LimbEnd", 0.8f, height * 0.8f, 0, go.transform).transform
 		};
-		return prefab (go);
+		return go.transform;
 	}
 
 	static Transform berryBush(){
@@ -171,7 +168,7 @@ public static class WoodlandWorld {
 		berries.snowBush = Common.sprite ("BerryBushSnow");
 		berries.pickTime = new Vector2 (0.5f, 1.5f);
 		berries.berryAmount = new Vector2 (2, 5);
-		return prefab (go);
+		return go.transform;
 	}
 
 	static Transform fireweed(){
@@ -182,22 +179,22 @@ public static class WoodlandWorld {
 		weed.pickedSprite = Common.sprite ("FireweedPicked");
 		weed.renderer = go.GetComponent<SpriteRenderer> ();
 		weed.shadow = go.AddComponent<ShadowCreator> ();
-		return prefab (go);
+		return go.transform;
 	}
 
 	static Transform grassClump(){
-		GameObject go = new GameObject ("GrassClump");
+		GameObject go = Common.prefab ("GrassClump");
 		BasicSeasonObject season = go.AddComponent<BasicSeasonObject> ();
 		season.sprites = Common.sprites ("Grass", "GrassSnow");
 		season.affectedSprites = new SpriteRenderer[4];
 		for (int i = 0; i < 4; i++) {
 			season.affectedSprites [i] = Common.spriteRenderer (Common.make ("Grass", (i % 2) * 0.3f - 0.15f, (i / 2) * 0.2f, 0, go.transform), "Grass", "GroundObjects");
 		}
-		return prefab (go);
+		return go.transform;
 	}
 
 	static Transform bunnyHole(){
-		GameObject go = new GameObject ("BunnyHole");
+		GameObject go = Common.prefab ("BunnyHole");
 		Common.spriteRenderer (go, "BunnyHole", "GroundObjects");
 		BunnyHoleController hole = go.AddComponent<BunnyHoleController> ();
 		hole.maxBunnies = 3;
@@ -206,7 +203,7 @@ public static class WoodlandWorld {
 		GameObject bunny = animal ("Bunny", 0.5f, 0.4f, 0.5f, InventoryItem.Item.RawRabbit, InventoryItem.Item.Fur);
 		bunny.AddComponent<BunnyController> ();
 		hole.bunnyPrefab = bunny.transform;
-		return prefab (go);
+		return go.transform;
 	}
 
 	static Transform squirrel(){
@@ -217,7 +214,7 @@ public static class WoodlandWorld {
 		walk (squirrel, "Squirrel", go.AddComponent<ShadowCreator> ());
 		squirrel.upTreeAnimations = Common.sprites ("SquirrelClimbUp1", "SquirrelClimbUp2");
 		squirrel.downTreeAnimations = Common.sprites ("SquirrelClimbDown1", "SquirrelClimbDown2");
-		return prefab (go);
+		return go.transform;
 	}
 
 	// A walking animal (bunny, fox): body, shadow, walk frames, health and what it drops.
@@ -226,7 +223,6 @@ public static class WoodlandWorld {
 		go.AddComponent<Rigidbody2D> ();
 		health (go, life, drops);
 		walk (go.AddComponent<AnimationController> (), name, go.AddComponent<ShadowCreator> ());
-		prefab (go);
 		return go;
 	}
 
@@ -251,14 +247,14 @@ public static class WoodlandWorld {
 	}
 
 	static Transform butterfly(){
-		GameObject go = new GameObject ("Butterfly");
+		GameObject go = Common.prefab ("Butterfly");
 		ButterflyController fly = go.AddComponent<ButterflyController> ();
 		fly.shadowCreator = go.AddComponent<ShadowCreator> ();
 		fly.butterflyObject = Common.make ("ButterflyWings", 0, 0, 0, go.transform).transform;
 		Common.spriteRenderer (fly.butterflyObject.gameObject, "ButterflyOpen1", "Objects");
 		fly.openSprite = Common.sprites ("ButterflyOpen1", "ButterflyOpen2", "ButterflyOpen3");
 		fly.closeSprite = Common.sprites ("ButterflyClosed1", "ButterflyClosed2", "ButterflyClosed3");
-		return prefab (go);
+		return go.transform;
 	}
 
 	// What lies on the ground and is lifted by a press (PlaceablePickup): rocks, flint, traps, snares.
@@ -267,7 +263,6 @@ public static class WoodlandWorld {
 		go.AddComponent<ShadowCreator> ();
 		T pickup = go.AddComponent<T> ();
 		pickup.item = new InventoryItem (item, 1);
-		prefab (go);
 		return pickup;
 	}
 
@@ -284,7 +279,7 @@ public static class WoodlandWorld {
 	}
 
 	static Transform projectile(string name, InventoryItem.Item item, float speed, float damage){
-		GameObject go = new GameObject (name);
+		GameObject go = Common.prefab (name);
 		Common.circle (go, 0.1f, true);
 		go.AddComponent<Rigidbody2D> ();
 		ProjectileController shot = go.AddComponent<ProjectileController> ();
@@ -292,17 +287,17 @@ public static class WoodlandWorld {
 		shot.speed = speed;
 		shot.damage = damage;
 		shot.droppedItem = new InventoryItem (item, 1);
-		return prefab (go);
+		return go.transform;
 	}
 
 	static Transform woodChips(){
-		GameObject go = new GameObject ("WoodChips");
+		GameObject go = Common.prefab ("WoodChips");
 		go.AddComponent<ParticleSystem> ();
 		ParticleSortLayer sorting = go.AddComponent<ParticleSortLayer> ();
 		sorting.sortingName = "Objects";
 		sorting.sortingLayer = 1000;
 		go.AddComponent<DestoryInTime> ().lifetime = 0.5f;
-		return prefab (go);
+		return go.transform;
 	}
 
 	// The food shown at the player's mouth while eating, with its crumbs.

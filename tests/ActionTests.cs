@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,21 +9,8 @@ public class ActionTests : Play {
 	HUDController hud { get { return HUDController.instance; } }
 	ObjectSpawner spawner { get { return Object.FindObjectOfType<ObjectSpawner> (); } }
 
-	void start(){
-		run ("scene Woodland", "wait 3", "click QuoteText", "frames 2");
-		HUDController.equipedIndex = 0;
-	}
-
-	static string at(Vector3 p){
-		return string.Format (CultureInfo.InvariantCulture, "{0} {1}", p.x, p.y);
-	}
-
 	string slot(int i){
 		return at (hud.inventorySlots [i].position);
-	}
-
-	void drag(string from, string to){
-		run ("down " + from, "mouse " + to, "up", "frames 2");
 	}
 
 	static Transform place(Transform prefab, float x, float y){
@@ -45,7 +31,7 @@ public class ActionTests : Play {
 
 	[Fact]
 	public void craftingRopeFromFireweed(){
-		start ();
+		begin ();
 		hud.items [4] = new InventoryItem (Item.Fireweed, 2);
 		run ("key E", "click CraftingMenuButton");
 		drag (slot (4), slot (23));
@@ -57,7 +43,7 @@ public class ActionTests : Play {
 
 	[Fact]
 	public void mapPackRecipeAsksTheStore(){
-		start ();
+		begin ();
 		hud.items [4] = new InventoryItem (Item.Stick, 1);
 		hud.items [5] = new InventoryItem (Item.Rope, 1);
 		hud.items [6] = new InventoryItem (Item.FishingLure, 1);
@@ -75,7 +61,7 @@ public class ActionTests : Play {
 
 	[Fact]
 	public void choppingATreeLeavesAStumpAndWood(){
-		start ();
+		begin ();
 		Transform tree = place (spawner.treePrefab [0], -3f, 1f);
 		float energy = DayController.instance.fatigue.value;
 		run ("click TreeA(Clone)");
@@ -94,7 +80,7 @@ public class ActionTests : Play {
 
 	[Fact]
 	public void notEnoughEnergyRefusesTheChop(){
-		start ();
+		begin ();
 		Transform tree = place (spawner.treePrefab [1], -3f, 1f);
 		DayController.instance.fatigue.value = 2f;
 		run ("click TreeB(Clone)", "wait 3");
@@ -104,7 +90,7 @@ public class ActionTests : Play {
 
 	[Fact]
 	public void pickingBerriesAndFireweed(){
-		start ();
+		begin ();
 		Transform bush = place (spawner.berryBushPrefab, -3f, 1f);
 		run ("click BerryBush(Clone)", "wait 10");
 		Assert.Equal ("Bush", bush.tag);
@@ -118,7 +104,7 @@ public class ActionTests : Play {
 
 	[Fact]
 	public void theFireTakesLogsIsLitBurnsDownAndCooks(){
-		start ();
+		begin ();
 		FireController fire = GameObject.Find ("FirePit").GetComponent<FireController> ();
 		hud.items [4] = new InventoryItem (Item.Log, 4);
 		hud.items [5] = new InventoryItem (Item.RawRabbit, 1);
@@ -141,7 +127,7 @@ public class ActionTests : Play {
 
 	[Fact]
 	public void eatingFoodDroppedOnThePlayer(){
-		start ();
+		begin ();
 		DayController day = DayController.instance;
 		day.hunger.value = 50f;
 		run ("key E");
@@ -156,7 +142,7 @@ public class ActionTests : Play {
 
 	[Fact]
 	public void notHungryEnoughRefusesFood(){
-		start ();
+		begin ();
 		DayController.instance.hunger.value = 90f;
 		hud.items [4] = new InventoryItem (Item.CookedRabbit, 1);
 		run ("key E");
@@ -169,7 +155,7 @@ public class ActionTests : Play {
 
 	[Fact]
 	public void aTrapIsPlacedBaitedTriggeredAndChecked(){
-		start ();
+		begin ();
 		hud.items [4] = new InventoryItem (Item.Berry, 3);
 		run ("key E");
 		drag (slot (2), "-3 2");
@@ -195,7 +181,7 @@ public class ActionTests : Play {
 
 	[Fact]
 	public void rawRabbitBaitsATrapForFoxes(){
-		start ();
+		begin ();
 		hud.items [4] = new InventoryItem (Item.RawRabbit, 1);
 		Transform trap = place (spawner.trapPrefab, -3f, 2f);
 		run ("key E");
@@ -212,7 +198,7 @@ public class ActionTests : Play {
 
 	[Fact]
 	public void aSetTrapIsPickedUpAgain(){
-		start ();
+		begin ();
 		hud.items [4] = new InventoryItem (Item.Berry, 1);
 		Transform trap = place (spawner.trapPrefab, -2f, 1f);
 		run ("key Alpha5", "click Trap(Clone)", "wait 2");
@@ -224,7 +210,7 @@ public class ActionTests : Play {
 
 	[Fact]
 	public void slingshotAndBowHitAFoxThatDropsMeatAndPelt(){
-		start ();
+		begin ();
 		hud.items [4] = new InventoryItem (Item.SlingShot, 1);
 		hud.items [5] = new InventoryItem (Item.Pebble, 2);
 		hud.items [6] = new InventoryItem (Item.Bow, 1);
@@ -242,7 +228,7 @@ public class ActionTests : Play {
 
 	[Fact]
 	public void animalsFleeIntoHolesAndUpTrees(){
-		start ();
+		begin ();
 		BunnyHoleController hole = place (spawner.bunnyHolePrefab, -5f, 0f).GetComponent<BunnyHoleController> ();
 		hole.newHole = false;
 		hole.totalBunniesInHole = 0;
@@ -259,7 +245,7 @@ public class ActionTests : Play {
 
 	[Fact]
 	public void liftingARockLetsOutAWormThatCrawlsOff(){
-		start ();
+		begin ();
 		Transform rock = place (spawner.bigRockPrefab, -2f, 1f);
 		rock.GetComponent<RockPlaceablePickup> ().spawnWormChance = 1f;
 		run ("down BigRock(Clone)", "up", "frames 2");

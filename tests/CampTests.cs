@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Xml.Serialization;
 using UnityEngine;
 using Xunit;
 
@@ -9,8 +8,6 @@ using Xunit;
 public class CampTests : Play {
 
 	static DayController day { get { return DayController.instance; } }
-
-	static string savePath { get { return Host.DataPath + SaveContainer.CONTINUE_GAME_FILE; } }
 
 	static SaveContainer camp(float fatigue, float hunger, params SaveObject[] objects){
 		SaveContainer save = new SaveContainer ();
@@ -29,27 +26,12 @@ public class CampTests : Play {
 	}
 
 	static void write(SaveContainer save){
-		using (FileStream stream = File.Create (savePath)) {
-			new XmlSerializer (typeof(SaveContainer)).Serialize (stream, save);
-		}
+		writeSave (save);
 		PlayerPrefs.SetInt ("Load", 1);
 	}
 
 	static SaveContainer saved(){
 		return ObjectSpawner.loadSaveContainer ();
-	}
-
-	void begin(){
-		run ("scene Woodland", "wait 1", "click QuoteText", "frames 2");
-	}
-
-	static string text(string name){
-		GameObject go = Host.FindNamed (name);
-		return go == null || !go.GetComponent<Renderer> ().enabled ? null : go.GetComponent<TextMesh> ().text;
-	}
-
-	static string sprite(string name){
-		return Host.FindNamed (name).GetComponent<SpriteRenderer> ().sprite.name;
 	}
 
 	static bool shows(string what){
@@ -69,7 +51,7 @@ public class CampTests : Play {
 		save.camps [0].fire = 3;
 		save.camps [0].onFire = true;
 		write (save);
-		begin ();
+		begin (1);
 		day.modifyFatigue (-90);
 		run ("click FirePit", "wait 3");
 		day.modifyFatigue (-day.fatigue.value);
@@ -91,7 +73,7 @@ public class CampTests : Play {
 	[Fact]
 	public void aColdNightGivesLessEnergyAndTheNextNightsAdIsAnInterstitial(){
 		write (camp (100, 100));
-		begin ();
+		begin (1);
 		day.modifyFatigue (-100);
 		run ("wait 50", "click QuoteText");
 		Assert.Equal ("A Fire Would Be Nice To Stay Warm", text ("Thought"));
@@ -106,7 +88,7 @@ public class CampTests : Play {
 	public void mapPackOwnersSeeNoAds(){
 		PlayerPrefs.SetInt ("mappack", 1);
 		write (camp (100, 100));
-		begin ();
+		begin (1);
 		day.modifyFatigue (-100);
 		run ("wait 50");
 		Assert.DoesNotContain ("shows an", log.ToString ());
@@ -117,7 +99,7 @@ public class CampTests : Play {
 		SaveContainer save = camp (100, 100, new SaveObject ((int)SaveObject.Object.TreeA, "True", new Vector3 (5f, 3f, 0f)));
 		save.dayNumber = 2;
 		write (save);
-		begin ();
+		begin (1);
 		day.modifyFatigue (-100);
 		run ("wait 46");
 		Assert.Equal ("It's getting chilly, winter is coming soon.", text ("Thought"));
@@ -135,7 +117,7 @@ public class CampTests : Play {
 	[Fact]
 	public void runningOutOfEnergyHungryIsDeathAndAClickGoesToTheMenu(){
 		write (camp (100, 5));
-		begin ();
+		begin (1);
 		day.modifyFatigue (-100);
 		run ("wait 5");
 		Assert.Equal (day.deathQuote, text ("QuoteText"));
@@ -153,7 +135,7 @@ public class CampTests : Play {
 			save.inventoryItems.Add (new SaveInventoryItem (0, 0));
 		}
 		write (save);
-		begin ();
+		begin (1);
 		grantMapPack ();
 		run ("click CabinDoor", "wait 2", "click Open Map", "button Lake Dot", "button Go Lake", "button Yes", "wait 8");
 		Assert.Equal ("WoodlandLake", Application.loadedLevelName);
@@ -214,7 +196,7 @@ public class CampTests : Play {
 		lake.objects.Add (new SaveObject ((int)SaveObject.Object.BerryBush, "True", new Vector3 (6f, 3f, 0f)));
 		save.addSaveCamp (lake);
 		write (save);
-		begin ();
+		begin (1);
 		Assert.NotNull (Host.FindNamed ("TreeA(Clone)"));
 		Assert.Null (Host.FindNamed ("BerryBush(Clone)"));
 		run ("click CabinDoor", "wait 2", "click Save");
@@ -227,7 +209,7 @@ public class CampTests : Play {
 	[Fact]
 	public void theInGameMenuStopsTimeAndOffersSettingsControlsAndQuit(){
 		write (camp (100, 100));
-		begin ();
+		begin (1);
 		run ("click MainMenuButton");
 		Assert.Equal (0f, Time.timeScale);
 		Assert.Equal ("Continue", text ("Continue"));
@@ -250,7 +232,7 @@ public class CampTests : Play {
 	[Fact]
 	public void mainMenuSavesAndLoadsTheMainMenu(){
 		write (camp (100, 100));
-		begin ();
+		begin (1);
 		File.Delete (savePath);
 		run ("click MainMenuButton", "click Main Menu", "frames 2");
 		Assert.True (File.Exists (savePath));
@@ -261,7 +243,7 @@ public class CampTests : Play {
 	[Fact]
 	public void theCabinDoorOpensNearAndItsMenuClosesSavesAndSleeps(){
 		write (camp (100, 100));
-		begin ();
+		begin (1);
 		Assert.Equal ("DoorClosed", sprite ("CabinDoor"));
 		run ("hold UpArrow", "wait 1.5", "release UpArrow");
 		Assert.Equal ("DoorOpen", sprite ("CabinDoor"));
@@ -284,7 +266,7 @@ public class CampTests : Play {
 	[Fact]
 	public void theMapTakesTheTrekToTheLakeOnlyWithTheMapPack(){
 		write (camp (100, 100));
-		begin ();
+		begin (1);
 		run ("click CabinDoor", "wait 2", "click Open Map");
 		Assert.Equal ("Map Compass", Host.FindNamed ("Woodland Dot").GetComponent<UnityEngine.UI.Image> ().sprite.name);
 		run ("button Lake Dot", "button Go Lake", "frames 2");
@@ -308,7 +290,7 @@ public class CampTests : Play {
 	[Fact]
 	public void aTrekShortOfEnergyEatsFood(){
 		write (camp (40, 30));
-		begin ();
+		begin (1);
 		grantMapPack ();
 		run ("click CabinDoor", "wait 2", "click Open Map", "button Lake Dot", "button Go Lake", "button Yes");
 		Assert.Equal (20f, day.fatigue.value);
@@ -336,7 +318,7 @@ public class CampTests : Play {
 	[Fact]
 	public void thePointerShowsTheWayBackToTheCabinFromAfar(){
 		write (camp (100, 100));
-		begin ();
+		begin (1);
 		Assert.False (shows ("PointerArrow"));
 		run ("hold LeftArrow", "wait 7", "release LeftArrow");
 		Transform pointer = Host.FindNamed ("HUDPointer").transform;
@@ -356,14 +338,13 @@ public class CampTests : Play {
 		run ("wait 1", "touch QuoteText", "touch-end", "wait 0.5");
 		Assert.Equal ("DpadStick", sprite ("DpadStick"));
 		Vector3 stick = Host.PointOf ("DpadStick");
-		run ("touch DpadStick", "touch-move " + (stick.x + 1.5f) + " " + stick.y, "wait 1", "touch-end", "frames 2");
+		run ("touch DpadStick", "touch-move " + at (stick + new Vector3 (1.5f, 0f, 0f)), "wait 1", "touch-end", "frames 2");
 		Assert.True (Host.FindNamed ("Player").transform.position.x > 1.5f);
 		run ("touch Player", "touch-end", "wait 0.5");
 		Assert.False (shows ("DpadStick"));
 		Vector3 bar = HUDController.instance.inventorySlots [3].position;
 		Vector3 free = HUDController.instance.inventorySlots [5].position;
-		run ("touch " + bar.x + " " + bar.y, "touch-end", "frames 2", "touch " + bar.x + " " + bar.y,
-			"touch-move " + free.x + " " + free.y, "touch-end", "frames 3");
+		run ("touch " + at (bar), "touch-end", "frames 2", "touch " + at (bar), "touch-move " + at (free), "touch-end", "frames 3");
 		Assert.Equal (1, HUDController.instance.items [3].total);
 		Assert.Equal (InventoryItem.Item.EnergyBar, HUDController.instance.items [5].item);
 		Assert.Equal (1, HUDController.instance.items [5].total);
@@ -373,7 +354,7 @@ public class CampTests : Play {
 	[Fact]
 	public void flipSeasonSwitchesSummerAndWinter(){
 		write (camp (100, 100, new SaveObject ((int)SaveObject.Object.TreeA, "True", new Vector3 (5f, 3f, 0f))));
-		begin ();
+		begin (1);
 		Color[] colors = Object.FindObjectOfType<ObjectSpawner> ().seasonColors;
 		run ("send ObjectSpawner flipSeason");
 		Assert.Equal ("TreeASnow", sprite ("TreeA(Clone)"));

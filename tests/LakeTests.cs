@@ -4,10 +4,6 @@ using Xunit;
 // Jobs 32-33: the map pack's lake, and fishing in it.
 public class LakeTests : Play {
 
-	public LakeTests(){
-		CreateTrackController.unusedTracks.Clear ();
-	}
-
 	void begin(){
 		run ("scene WoodlandLake", "wait 2", "click 0 2", "wait 0.5");
 	}
@@ -22,11 +18,6 @@ public class LakeTests : Play {
 		return total;
 	}
 
-	static string sprite(string name){
-		GameObject shown = Host.FindNamed (name);
-		return shown == null ? null : shown.GetComponent<SpriteRenderer> ().sprite.name;
-	}
-
 	static bool rippleNear(Vector3 point, float distance){
 		foreach (RippleController ripple in Object.FindObjectsOfType<RippleController> ()) {
 			if (ripple.name == "Ripple(Clone)" && Vector2.Distance (ripple.transform.position, point) < distance) {
@@ -34,10 +25,6 @@ public class LakeTests : Play {
 			}
 		}
 		return false;
-	}
-
-	static string thought(){
-		return Host.FindNamed ("Thought").GetComponent<TextMesh> ().text;
 	}
 
 	// Casts at the lake and waits for the bobber to go under; true when a fish took the bait.
@@ -138,7 +125,7 @@ public class LakeTests : Play {
 		Assert.Equal (1, held (InventoryItem.Item.FishingPole));
 		Assert.True (castAndWaitForBite ("5 -1"));
 		Assert.Equal (2, held (InventoryItem.Item.EarthWorm));
-		Assert.Equal ("Press Down To Reel In or Hook Fish", thought ());
+		Assert.Equal ("Press Down To Reel In or Hook Fish", text ("Thought"));
 		Assert.True (rippleNear (Host.FindNamed ("BobberSprite").transform.position, 0.3f));
 		Assert.True (GameObject.Find ("FishingLine").GetComponent<LineRenderer> ().enabled);
 		reelWatchingTheTension ();
@@ -156,7 +143,7 @@ public class LakeTests : Play {
 		Assert.True (castAndWaitForBite ("7.5 -1"));
 		run ("down 7.5 -1", "wait 1.5");
 		Assert.Contains ("Lost The Fish!", log.ToString ());
-		Assert.Equal ("Watch The Tension So You Don't Lose The Fish", thought ());
+		Assert.Equal ("Watch The Tension So You Don't Lose The Fish", text ("Thought"));
 		Assert.Equal (12, Object.FindObjectsOfType<FishController> ().Length);
 	}
 
@@ -186,7 +173,7 @@ public class LakeTests : Play {
 		begin ();
 		HUDController.instance.items [5] = new InventoryItem ();
 		run ("key Alpha5", "click 5 -1");
-		Assert.Equal ("You need Earth Worms", thought ());
+		Assert.Equal ("You need Earth Worms", text ("Thought"));
 		run ("wait 1");
 		Assert.Null (Host.FindNamed ("BobberSprite"));
 	}

@@ -1,5 +1,3 @@
-using System.IO;
-using System.Xml.Serialization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -19,9 +17,7 @@ public class MainMenuTests : Play {
 	static void save(int camp){
 		SaveContainer container = new SaveContainer ();
 		container.campOn = camp;
-		using (FileStream stream = File.Create (Host.DataPath + SaveContainer.CONTINUE_GAME_FILE)) {
-			new XmlSerializer (typeof(SaveContainer)).Serialize (stream, container);
-		}
+		writeSave (container);
 	}
 
 	[Fact]
@@ -39,8 +35,8 @@ public class MainMenuTests : Play {
 	public void keysSkipContinueWithoutASaveAndWrap(){
 		run ("scene MainMenu", "wait 0.5", "key DownArrow");
 		Assert.Equal (Color.white, colour ("Settings"));
-		Assert.True (shown ("Settings Arrow").GetComponent<SpriteRenderer> ().enabled);
-		Assert.False (shown ("New Game Arrow").GetComponent<SpriteRenderer> ().enabled);
+		Assert.True (renderer ("Settings Arrow").enabled);
+		Assert.False (renderer ("New Game Arrow").enabled);
 		run ("wait 0.5", "key UpArrow", "wait 0.5", "key UpArrow");
 		Assert.Equal (Color.white, colour ("Buy Map Pack"));
 		run ("mouse Continue");

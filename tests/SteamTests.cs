@@ -13,7 +13,7 @@ public class SteamTests : Play {
 	public void invalidVersionShowsTheWrappedMessageAndEnterQuits(){
 		run ("scene MainMenu", "wait 0.5", "send SteamDetails setInvalidVersion This version is out of date please update it", "frames 2");
 		Assert.Equal ("SteamError", Application.loadedLevelName);
-		Assert.Equal ("This version\nis out of date\nplease update\nit", Host.FindNamed ("ErrorMessage").GetComponent<TextMesh> ().text);
+		Assert.Equal ("This version\nis out of date\nplease update\nit", text ("ErrorMessage"));
 		Assert.False (Host.QuitRequested);
 		run ("key Return");
 		Assert.True (Host.QuitRequested);

@@ -5,24 +5,9 @@ using Xunit;
 // Jobs 10-14: the day's start, walking, the world around the player, the inventory and equipping.
 public class WoodlandTests : Play {
 
-	public WoodlandTests(){
-		HUDController.equipedIndex = 0;
-		CreateTrackController.unusedTracks.Clear ();
-	}
-
 	static HUDController hud { get { return HUDController.instance; } }
 	static PlayerController player { get { return Object.FindObjectOfType<PlayerController> (); } }
 	static InventoryItem.Item item(int slot){ return hud.items [slot].item; }
-	static string text(string name){ return Host.FindNamed (name).GetComponent<TextMesh> ().text; }
-	static SpriteRenderer renderer(string name){ return Host.FindNamed (name).GetComponent<SpriteRenderer> (); }
-
-	void begin(){
-		run ("scene Woodland", "wait 3", "click QuoteText", "frames 2");
-	}
-
-	void drag(string from, string to){
-		run ("mouse " + from, "down " + from, "mouse " + to, "up", "frames 2");
-	}
 
 	InventoryItemIndex[] onGround(InventoryItem.Item kind){
 		return Object.FindObjectsOfType<InventoryItemIndex> ().Where (i => i.startIndex == -1 && i.item.item == kind).ToArray ();
@@ -47,7 +32,7 @@ public class WoodlandTests : Play {
 	public void viewControlsOpensTheControlsScreens(){
 		run ("scene Woodland", "wait 3", "click ViewControls");
 		Assert.True (MainMenuController.instance.controlsOpen);
-		Assert.Equal ("ControlsMouse1", renderer ("ControlsScreen").sprite.name);
+		Assert.Equal ("ControlsMouse1", sprite ("ControlsScreen"));
 	}
 
 	[Fact]
@@ -227,21 +212,21 @@ public class WoodlandTests : Play {
 	[Fact]
 	public void keysAndTheEquipButtonChooseTheEquippedSlot(){
 		begin ();
-		Assert.Equal ("Axe", renderer ("EquipedIcon").sprite.name);
+		Assert.Equal ("Axe", sprite ("EquipedIcon"));
 		Assert.False (Host.FindNamed ("EquipedAmount").GetComponent<Renderer> ().enabled);
 		run ("key Alpha2", "frames 1");
 		Assert.Equal (1, HUDController.equipedIndex);
-		Assert.Equal ("Match", renderer ("EquipedIcon").sprite.name);
+		Assert.Equal ("Match", sprite ("EquipedIcon"));
 		Assert.Equal ("3", text ("EquipedAmount"));
 		run ("key Alpha9", "frames 1");
-		Assert.False (Host.FindNamed ("EquipedIcon").GetComponent<SpriteRenderer> ().enabled);
+		Assert.False (renderer ("EquipedIcon").enabled);
 		run ("down EquipButton");
-		Assert.Equal ("EquipButtonHeld", renderer ("EquipButton").sprite.name);
+		Assert.Equal ("EquipButtonHeld", sprite ("EquipButton"));
 		run ("up", "frames 1");
-		Assert.Equal ("EquipButton", renderer ("EquipButton").sprite.name);
+		Assert.Equal ("EquipButton", sprite ("EquipButton"));
 		Assert.Equal (0, HUDController.equipedIndex);
 		run ("key Alpha4", "wait 0.3", "click EquipButton", "frames 1");
 		Assert.Equal (0, HUDController.equipedIndex);
-		Assert.Equal ("Axe", renderer ("EquipedIcon").sprite.name);
+		Assert.Equal ("Axe", sprite ("EquipedIcon"));
 	}
 }

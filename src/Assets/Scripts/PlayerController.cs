@@ -31,8 +31,10 @@ public class PlayerController : MonoBehaviour {
 	public CastGroup[] castGroups;
 
 	private Vector3 lastPosition;
+	private Rigidbody2D body;
 
 	void Start(){
+		body = GetComponent<Rigidbody2D>();
 		lastPosition = transform.position;
 		StartCoroutine(animate());
 	}
@@ -48,7 +50,7 @@ public class PlayerController : MonoBehaviour {
 			hudController.stopPerformingAction();
 		}
 		if(canControl){
-			GetComponent<Rigidbody2D>().velocity = move * maxSpeed / hudController.getWeight();
+			body.velocity = move * maxSpeed / hudController.getWeight();
 		}
 
 		if(InputController.instance.inventory.onDown){
@@ -67,7 +69,7 @@ public class PlayerController : MonoBehaviour {
 		int frame = 0;
 		while(true){
 			if(canAnimate){
-				Vector2 velocity = GetComponent<Rigidbody2D>().velocity;
+				Vector2 velocity = body.velocity;
 				if(velocity.magnitude > 0){
 					lastDir = getDirection(velocity);
 					if(frame >= getSequence(AnimationSequence.AnimationType.Walk).getSpriteSequence(lastDir).Length){

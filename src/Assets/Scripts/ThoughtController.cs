@@ -13,14 +13,16 @@ public class ThoughtController : MonoBehaviour {
 	public float longTime = 5f;
 
 	private float hideTime = 0;
+	private Renderer thoughtRenderer;
 
 	void Awake(){
 		instance = this;
+		thoughtRenderer = thoughtText.GetComponent<Renderer>();
 	}
 
 	void Update(){
 		if(Time.time >= hideTime){
-			thoughtText.GetComponent<Renderer>().enabled = false;
+			thoughtRenderer.enabled = false;
 		}
 	}
 
@@ -30,7 +32,7 @@ public class ThoughtController : MonoBehaviour {
 
 	public void showMessage(string message, DisplayLength length){
 		thoughtText.text = message;
-		thoughtText.GetComponent<Renderer>().enabled = true;
+		thoughtRenderer.enabled = true;
 		hideTime = Time.time + (length == DisplayLength.Long ? longTime : shortTime);
 	}
 }

@@ -27,22 +27,16 @@ public class SaveContainer
 
 	public void addSaveCamp(SaveCamp camp)
 	{
-		for (int i = 0; i < camps.Count; i++) {
-			if (camps[i].name == camp.name) {
-				camps[i] = camp;
-				return;
-			}
+		int index = camps.FindIndex (c => c.name == camp.name);
+		if (index >= 0) {
+			camps[index] = camp;
+		} else {
+			camps.Add (camp);
 		}
-		camps.Add (camp);
 	}
 
 	public SaveCamp getCampId(string name)
 	{
-		for (int i = 0; i < camps.Count; i++) {
-			if (camps[i].name == name) {
-				return camps[i];
-			}
-		}
-		return null;
+		return camps.Find (c => c.name == name);
 	}
 }
