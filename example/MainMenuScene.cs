@@ -36,7 +36,7 @@ public static class MainMenuScene {
 		menu.settingObject = settings.transform;
 		Common.slider ("FXVolume", 0.5f, 1f, 0f, settings.transform, menu.unselectedColor, menu.selectedColor);
 		Common.slider ("MusicVolume", 0.5f, 0f, 0f, settings.transform, menu.unselectedColor, menu.selectedColor);
-		menu.backButton = menuText ("Back", 0f, -2f, settings.transform).transform;
+		menu.backButton = menuText ("Back", 0f, -4f, settings.transform).transform;
 		settings.SetActive (false);
 
 		GameObject preview = Common.make ("Preview", 6f, 3.5f);

@@ -25,7 +25,8 @@ public static class WoodlandCamp {
 		door.AddComponent<OnRunIntoDoorConroller> ();
 		GameObject camp = Common.make ("Camp", 1f, 0f, 1f);
 		NoSpawnController noSpawn = camp.AddComponent<NoSpawnController> ();
-		noSpawn.noZone = Common.box (camp, 14f, 12f);
+		noSpawn.leftTop = new Vector2 (-7f, 6f);
+		noSpawn.rightBottom = new Vector2 (7f, -6f);
 
 		// The pointer to the cabin at the screen's edge
 		GameObject pointerObject = Common.make ("HUDPointer", 0f, 0f);
@@ -89,6 +90,7 @@ public static class WoodlandCamp {
 		DpadController dpad = dpadObject.AddComponent<DpadController> ();
 		dpad.hudController = hud;
 		GameObject stick = Common.make ("DpadStick", 0f, 0f, -3.1f, dpadObject.transform);
+		stick.tag = "MenuButton";
 		Common.circle (stick, 0.6f);
 		dpad.stick = stick.transform;
 		dpad.spriteRenderers = new SpriteRenderer[] {

@@ -47,7 +47,7 @@ public static class WoodlandWorld {
 			recipe (InventoryItem.Item.Trap, 1, InventoryItem.Item.Stick, 3, InventoryItem.Item.Rope, 1),
 			recipe (InventoryItem.Item.Bow, 1, InventoryItem.Item.Stick, 2, InventoryItem.Item.Rope, 1),
 			recipe (InventoryItem.Item.SlingShot, 1, InventoryItem.Item.Stick, 1, InventoryItem.Item.Rope, 1),
-			recipe (InventoryItem.Item.Snare, 1, InventoryItem.Item.Stick, 1, InventoryItem.Item.Rope, 1),
+			recipe (InventoryItem.Item.Snare, 1, InventoryItem.Item.Rope, 2),
 			recipe (InventoryItem.Item.Pebble, 3, InventoryItem.Item.BigRock, 1),
 			recipe (InventoryItem.Item.ArrowHead, 2, InventoryItem.Item.FlintRock, 1),
 			recipe (InventoryItem.Item.Arrow, 2, InventoryItem.Item.Stick, 1, InventoryItem.Item.Feather, 1, InventoryItem.Item.ArrowHead, 1),

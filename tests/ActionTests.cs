@@ -33,12 +33,16 @@ public class ActionTests : Play {
 	public void craftingRopeFromFireweed(){
 		begin ();
 		hud.items [4] = new InventoryItem (Item.Fireweed, 2);
+		hud.items [6] = new InventoryItem (Item.Rope, 1);
 		run ("key E", "click CraftingMenuButton");
 		drag (slot (4), slot (23));
 		Assert.Equal ("Rope", sprite (hud.craftingController.transform));
 		drag ("CraftingOutput", slot (5));
 		Assert.Equal (Item.Rope, hud.items [5].item);
 		Assert.Equal (0, held (Item.Fireweed));
+		drag (slot (6), slot (5));
+		drag (slot (5), slot (23));
+		Assert.Equal ("Snare", sprite (hud.craftingController.transform));
 	}
 
 	[Fact]
@@ -118,11 +122,16 @@ public class ActionTests : Play {
 		Assert.Equal (2, held (Item.Match));
 		run ("key Alpha6", "click FirePit", "wait 2");
 		Assert.Equal (1, onGround (Item.CookedRabbit));
-		run ("send FirePit onDayProgress 0.9", "frames 2");
+		run ("send FirePit onDayProgress 0.8", "frames 2");
 		Assert.False (fire.onFire);
 		Assert.Equal ("FirePitEmbers", sprite (fire.transform));
 		run ("key Alpha5", "click FirePit", "wait 2");
 		Assert.True (fire.onFire);
+		// Burnt further down, the embers die: a log no longer lights it.
+		run ("send FirePit onDayProgress 0.6", "frames 2");
+		Assert.Equal ("FirePit", sprite (fire.transform));
+		run ("click FirePit", "wait 2");
+		Assert.False (fire.onFire);
 	}
 
 	[Fact]
@@ -200,9 +209,11 @@ public class ActionTests : Play {
 	public void aSetTrapIsPickedUpAgain(){
 		begin ();
 		hud.items [4] = new InventoryItem (Item.Berry, 1);
-		Transform trap = place (spawner.trapPrefab, -2f, 1f);
-		run ("key Alpha5", "click Trap(Clone)", "wait 2");
+		Transform trap = place (spawner.trapPrefab, -0.3f, 0f);
+		run ("key Alpha5", "click -0.5 0", "wait 2");
+		// Baited where it lies, within reach: the press does not lift it as well.
 		Assert.Equal ("SetTrap", trap.tag);
+		Assert.Equal ("TrapBerry", sprite ("Trap(Clone)"));
 		drag ("Trap(Clone)", slot (6));
 		Assert.True (trap == null);
 		Assert.Equal (Item.Trap, hud.items [6].item);
@@ -215,15 +226,18 @@ public class ActionTests : Play {
 		hud.items [5] = new InventoryItem (Item.Pebble, 2);
 		hud.items [6] = new InventoryItem (Item.Bow, 1);
 		hud.items [7] = new InventoryItem (Item.Arrow, 2);
+		// More in the hands: a shot still takes one.
+		hud.items [9] = new InventoryItem (Item.Pebble, 1);
+		hud.items [10] = new InventoryItem (Item.Arrow, 1);
 		HealthController fox = place (spawner.foxPrefab, -5f, 0f).GetComponent<HealthController> ();
 		run ("frames 2", "key Alpha5", "click Fox(Clone)", "wait 1.5");
 		Assert.Equal (0.5f, fox.health);
-		Assert.Equal (1, held (Item.Pebble));
+		Assert.Equal (2, held (Item.Pebble));
 		run ("key Alpha7", "click Fox(Clone)", "wait 1.5");
 		Assert.True (fox == null);
 		Assert.Equal (1, onGround (Item.RawFox));
 		Assert.Equal (1, onGround (Item.FoxPelt));
-		Assert.Equal (1, held (Item.Arrow));
+		Assert.Equal (2, held (Item.Arrow));
 	}
 
 	[Fact]

@@ -68,6 +68,10 @@ public class CampTests : Play {
 		Assert.Equal (70f, day.fatigue.value, 2);
 		Assert.False (shows ("PlayerSleeping"));
 		Assert.True (day.playerController.canControl);
+		// The new day is measured from the energy it began with: a tenth of 70 costs a tenth of a day's food.
+		float hunger = day.hunger.value;
+		day.modifyFatigue (-7);
+		Assert.Equal (hunger - day.hungerPerDay / 10, day.hunger.value, 2);
 	}
 
 	[Fact]
@@ -338,7 +342,11 @@ public class CampTests : Play {
 		run ("wait 1", "touch QuoteText", "touch-end", "wait 0.5");
 		Assert.Equal ("DpadStick", sprite ("DpadStick"));
 		Vector3 stick = Host.PointOf ("DpadStick");
-		run ("touch DpadStick", "touch-move " + at (stick + new Vector3 (1.5f, 0f, 0f)), "wait 1", "touch-end", "frames 2");
+		// What lies under the stick is not acted on.
+		HUDController.instance.createDroppedItem (new InventoryItem (InventoryItem.Item.EnergyBar, 1), new Vector3 (stick.x, stick.y, 0f));
+		run ("touch DpadStick", "frames 2");
+		Assert.Equal (0f, Host.FindNamed ("Player").transform.position.x);
+		run ("touch-move " + at (stick + new Vector3 (1.5f, 0f, 0f)), "wait 1", "touch-end", "frames 2");
 		Assert.True (Host.FindNamed ("Player").transform.position.x > 1.5f);
 		run ("touch Player", "touch-end", "wait 0.5");
 		Assert.False (shows ("DpadStick"));

@@ -106,6 +106,9 @@ public class MainMenuTests : Play {
 		run ("wait 0.5", "click Back");
 		Assert.NotNull (shown ("New Game"));
 		Assert.Null (shown ("Back"));
+		// The pointer left on Back rests on no entry: Enter does not quit.
+		run ("wait 0.5", "key Return");
+		Assert.False (Host.QuitRequested);
 	}
 
 	[Fact]

@@ -11,7 +11,8 @@ public class SteamTests : Play {
 
 	[Fact]
 	public void invalidVersionShowsTheWrappedMessageAndEnterQuits(){
-		run ("scene MainMenu", "wait 0.5", "send SteamDetails setInvalidVersion This version is out of date please update it", "frames 2");
+		// A second visit of the menu keeps the one SteamDetails.
+		run ("scene MainMenu", "wait 0.5", "scene MainMenu", "wait 0.5", "send SteamDetails setInvalidVersion This version is out of date please update it", "frames 2");
 		Assert.Equal ("SteamError", Application.loadedLevelName);
 		Assert.Equal ("This version\nis out of date\nplease update\nit", text ("ErrorMessage"));
 		Assert.False (Host.QuitRequested);

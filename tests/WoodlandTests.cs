@@ -87,11 +87,11 @@ public class WoodlandTests : Play {
 		Assert.Contains (kinds, k => k.StartsWith ("Tree"));
 		Assert.Contains (kinds, k => k.StartsWith ("Flower"));
 		Assert.Contains (kinds, k => k.StartsWith ("Rock"));
-		Collider2D camp = Object.FindObjectOfType<NoSpawnController> ().noZone;
+		NoSpawnController camp = Object.FindObjectOfType<NoSpawnController> ();
 		for (int i = 0; i < spawner.transform.childCount; i++) {
 			Transform spawned = spawner.transform.GetChild (i);
 			if (spawned.GetComponent<Rigidbody2D> () == null && !spawned.name.StartsWith ("Flower") && !spawned.name.StartsWith ("Rock") && !spawned.name.StartsWith ("Flint")) {
-				Assert.False (camp.OverlapPoint (spawned.position), spawned.name + " in the camp");
+				Assert.False (camp.isInNoSpawn (spawned.position, new RaycastHit2D[0]), spawned.name + " in the camp");
 			}
 		}
 		Assert.Equal (spawner.seasonColors [0], Camera.main.backgroundColor);
@@ -117,6 +117,9 @@ public class WoodlandTests : Play {
 		run ("click Player");
 		Assert.True (hud.open);
 		run ("wait 0.3", "click Player");
+		Assert.False (hud.open);
+		// A press on empty ground in the camp shuts it too.
+		run ("key E", "click 1 -3");
 		Assert.False (hud.open);
 	}
 

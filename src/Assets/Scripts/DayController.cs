@@ -380,7 +380,7 @@ public class DayController : MonoBehaviour, ProgressListener {
 		} else {
 			adShowedLast = ADTYPE.Inter;
 		}
-		float fatigueStart = fatigue.value; //update the value the fatigue starts from
+		fatigueStart = fatigue.value; //update the value the fatigue starts from
 		float fatigueTo = fatigue.value; //update the value that the fatigue will end on
 		bool hadFire = fire.onFire;
 

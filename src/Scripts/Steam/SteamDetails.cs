@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public class SteamDetails : MonoBehaviour
 {
-	public SteamDetails instance;
+	public static SteamDetails instance;
 
 	public string versionName = "0.1.BETA";
 

@@ -1187,6 +1187,7 @@ public class HUDController : MonoBehaviour {
 						if(items[i].total==0){
 							items[i] = new InventoryItem();
 						}
+						break;
 					}
 				}
 			}
@@ -1244,6 +1245,7 @@ public class HUDController : MonoBehaviour {
 						if(items[i].total==0){
 							items[i] = new InventoryItem();
 						}
+						break;
 					}
 				}
 			}
