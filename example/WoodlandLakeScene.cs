@@ -4,6 +4,13 @@ using UnityEngine;
 public static class WoodlandLakeScene {
 
 	public static void build(){
+		// However it is asked for, the lake is the map pack's: the game's own check, else the MainMenu goes on.
+		IAPController iap = IAPController.instance ? IAPController.instance : Common.iapController ();
+		if (!iap.hasMapPack ()) {
+			Debug.Log ("WoodlandLake needs the map pack, which is not owned");
+			Host.LoadScene ("MainMenu");
+			return;
+		}
 		WoodlandScene.build ();
 		PlayerController player = Object.FindObjectOfType<PlayerController> ();
 		HUDController hud = player.hudController;

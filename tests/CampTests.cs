@@ -38,10 +38,6 @@ public class CampTests : Play {
 		return Host.Screen ().Contains (what);
 	}
 
-	static void grantMapPack(){
-		IAP.grantForTest (IAPController.instance.androidMapPackProductId);
-	}
-
 	// Job 23
 	[Fact]
 	public void dayOverSleepsThroughTheNightSavesAndWakesRestedByFireFoodAndBlanket(){

@@ -4,8 +4,19 @@ using Xunit;
 // Jobs 32-33: the map pack's lake, and fishing in it.
 public class LakeTests : Play {
 
+	// The lake is the map pack's: owned by the test's own call, from the menu's store.
 	void begin(){
+		run ("scene MainMenu");
+		grantMapPack ();
 		run ("scene WoodlandLake", "wait 2", "click 0 2", "wait 0.5");
+	}
+
+	[Fact]
+	public void withoutTheMapPackTheLakeIsRefusedForTheMenu(){
+		run ("scene WoodlandLake", "frames 1");
+		Assert.Contains ("WoodlandLake needs the map pack, which is not owned", log.ToString ());
+		Assert.Equal ("MainMenu", Application.loadedLevelName);
+		Assert.NotNull (Host.FindNamed ("New Game"));
 	}
 
 	static int held(InventoryItem.Item item){

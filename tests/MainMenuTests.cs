@@ -1,3 +1,8 @@
+using System;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -126,11 +131,31 @@ public class MainMenuTests : Play {
 	}
 
 	[Fact]
-	public void previewBadgeStaysHiddenOffline(){
+	public void previewBadgeFollowsTheWebStatus(){
+		int port = freePort ();
+		using (HttpListener server = new HttpListener ()) {
+			server.Prefixes.Add ("http://localhost:" + port + "/");
+			server.Start ();
+			Environment.SetEnvironmentVariable ("GAME_WEB_HOST", "http://localhost:" + port);
+			Assert.True (badgeShownFor (server, "1"));
+			Assert.False (badgeShownFor (server, "0"));
+		}
+	}
+
+	// Serves STATUS to the menu's request for it; whether the badge shows within two seconds of real time.
+	bool badgeShownFor(HttpListener server, string status){
+		Task<HttpListenerContext> request = server.GetContextAsync ();
 		run ("scene MainMenu", "frames 1");
-		System.Threading.Thread.Sleep (1000);
-		run ("frames 2");
-		Assert.Null (shown ("Preview Badge"));
+		Assert.True (request.Wait (5000));
+		Assert.Equal ("/showPreview.txt", request.Result.Request.Url.AbsolutePath);
+		byte[] body = Encoding.ASCII.GetBytes (status);
+		request.Result.Response.OutputStream.Write (body, 0, body.Length);
+		request.Result.Response.Close ();
+		for (int i = 0; i < 20 && shown ("Preview Badge") == null; i++) {
+			Thread.Sleep (100);
+			run ("frames 1");
+		}
+		return shown ("Preview Badge") != null;
 	}
 
 	[Fact]

@@ -14,11 +14,27 @@ public abstract class Play : IDisposable {
 		Host.Reset ();
 		Host.DataPath = Directory.CreateTempSubdirectory ("game").FullName;
 		Host.Out = log;
+		// The game's web address is never called: a port of this machine where nothing listens takes its place.
+		Environment.SetEnvironmentVariable ("GAME_WEB_HOST", "http://localhost:" + freePort ());
 		Scenes.registerAll ();
 		UnityEngine.Random.InitState (7);
-		// The game's statics that Host.Reset leaves: slot 0 equipped, no pooled footprints of destroyed scenes.
+		// The store afresh, no product granted by an earlier test; the game's statics that Host.Reset leaves: slot 0 equipped, no pooled footprints of destroyed scenes.
+		IAP.init (null);
 		HUDController.equipedIndex = 0;
 		CreateTrackController.unusedTracks.Clear ();
+	}
+
+	protected static int freePort(){
+		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener (System.Net.IPAddress.Loopback, 0);
+		probe.Start ();
+		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop ();
+		return port;
+	}
+
+	// The map pack owned, by the test's own call to the store of the scene's IAPController.
+	protected static void grantMapPack(){
+		IAP.grantForTest (IAPController.instance.androidMapPackProductId);
 	}
 
 	protected void run(params string[] commands){

@@ -72,13 +72,15 @@ namespace UnityEngine {
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
-	// A real HTTP GET on a background thread.
+	// A real HTTP GET on a background thread. GAME_WEB_HOST, when set, takes the place of the address's scheme and host.
 	public class WWW : CustomYieldInstruction {
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		volatile bool m_Done;
 		string m_Text = "", m_Error;
 
 		public WWW(string url) {
+			string host = Environment.GetEnvironmentVariable("GAME_WEB_HOST");
+			if (!string.IsNullOrEmpty(host)) url = host.TrimEnd('/') + new Uri(url).PathAndQuery;
 			Task.Run(async () => {
 				try { m_Text = await client.GetStringAsync(url); }
 				catch (Exception e) { m_Error = e.Message; }
