@@ -79,7 +79,6 @@ public static class Common {
 		GameObject go = make (name, x, y, -10f, parent);
 		go.tag = "MainCamera";
 		Camera camera = go.AddComponent<Camera> ();
-		camera.orthographic = true;
 		camera.orthographicSize = orthographicSize;
 		return camera;
 	}

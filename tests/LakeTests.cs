@@ -85,7 +85,7 @@ public class LakeTests : Play {
 		Assert.True (turned);
 		Assert.NotEqual (start, fish [0].transform.position);
 		foreach (FishController one in fish) {
-			Assert.True (lake.bounds.Contains (new Vector3 (one.transform.position.x, one.transform.position.y, lake.bounds.center.z)));
+			Assert.True (lake.OverlapPoint (one.transform.position));
 			Assert.True (one.GetComponent<SpriteRenderer> ().enabled);
 		}
 	}

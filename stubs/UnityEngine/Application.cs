@@ -76,20 +76,18 @@ namespace UnityEngine {
 	public class WWW : CustomYieldInstruction {
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		volatile bool m_Done;
-		string m_Text = "", m_Error;
+		string m_Text = "";
 
 		public WWW(string url) {
 			string host = Environment.GetEnvironmentVariable("GAME_WEB_HOST");
 			if (!string.IsNullOrEmpty(host)) url = host.TrimEnd('/') + new Uri(url).PathAndQuery;
 			Task.Run(async () => {
 				try { m_Text = await client.GetStringAsync(url); }
-				catch (Exception e) { m_Error = e.Message; }
+				catch (Exception) { }
 				m_Done = true;
 			});
 		}
-		public bool isDone { get { return m_Done; } }
 		public string text { get { return m_Done ? m_Text : ""; } }
-		public string error { get { return m_Done ? m_Error : null; } }
 		public override bool keepWaiting { get { return !m_Done; } }
 	}
 

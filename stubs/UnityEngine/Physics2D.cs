@@ -44,7 +44,6 @@ namespace UnityEngine {
 		internal RaycastHit2D(Collider2D c, float distance) { m_Collider = c; this.distance = distance; }
 		public Collider2D collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-		public static implicit operator bool(RaycastHit2D hit) { return hit.m_Collider != null; }
 	}
 
 	public static class Physics2D {
@@ -70,7 +69,6 @@ namespace UnityEngine {
 		}
 
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) {
 			RaycastHit2D[] hits = RaycastAll(origin, direction, distance, layerMask);
 			return hits.Length > 0 ? hits[0] : new RaycastHit2D();

@@ -51,7 +51,6 @@ namespace UnityEngine {
 	public class ParticleSystemRenderer : Renderer { }
 
 	public class Camera : Behaviour {
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0);
 
