@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// What Unity's build settings held: every scene by the name the scripts load it by.
+// What Unity's build settings held: every scene by the name the scripts load it by, and the Script Execution Order.
 public static class Scenes {
 
 	public static void registerAll(){
@@ -9,5 +9,8 @@ public static class Scenes {
 		Host.RegisterScene ("WoodlandLake", WoodlandLakeScene.build);
 		Host.RegisterScene ("SteamError", SteamScenes.error);
 		Host.RegisterScene ("SteamStatTesting", SteamScenes.statTesting);
+		// The input is read first, then a pickup reads a press before the player acts on it.
+		Host.SetExecutionOrder (typeof(InputController), -2);
+		Host.SetExecutionOrder (typeof(PlaceablePickup), -1);
 	}
 }

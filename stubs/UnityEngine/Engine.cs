@@ -135,7 +135,7 @@ namespace UnityEngine {
 			Time.unscaledTime += dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
-			MonoBehaviour[] snapshot = behaviours.ToArray();
+			MonoBehaviour[] snapshot = Host.InExecutionOrder(behaviours);
 			foreach (MonoBehaviour mb in snapshot) {
 				if (mb.woken && !mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy && mb.gameObject.InScene) {
 					mb.started = true;

@@ -60,15 +60,9 @@ public class PlayerController : MonoBehaviour {
 			if(hit.collider != null && hit.collider.transform == transform){
 				hudController.toggleInventory();
 			} else if(!hudController.open){
-				StartCoroutine(actOnPress());
+				hudController.tryActionSelectedObject();
 			}
 		}
-	}
-
-	// Scripts that read the same press see the state before the action.
-	IEnumerator actOnPress(){
-		yield return null;
-		hudController.tryActionSelectedObject();
 	}
 
 	IEnumerator animate(){
