@@ -91,7 +91,12 @@ namespace UnityEngine {
 
 		internal static void Register(Component c) {
 			components.Add(c);
-			if (c is MonoBehaviour) behaviours.Add((MonoBehaviour)c);
+			if (c is MonoBehaviour) {
+				// Kept in execution order, creation order among equals, so a frame runs them as they stand.
+				int order = Host.ExecutionOrder(c.GetType()), i = behaviours.Count;
+				while (i > 0 && Host.ExecutionOrder(behaviours[i - 1].GetType()) > order) i--;
+				behaviours.Insert(i, (MonoBehaviour)c);
+			}
 			if (c is Collider2D) colliders.Add((Collider2D)c);
 			if (c is Rigidbody2D) bodies.Add((Rigidbody2D)c);
 		}
@@ -135,7 +140,7 @@ namespace UnityEngine {
 			Time.unscaledTime += dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
-			MonoBehaviour[] snapshot = Host.InExecutionOrder(behaviours);
+			MonoBehaviour[] snapshot = behaviours.ToArray();
 			foreach (MonoBehaviour mb in snapshot) {
 				if (mb.woken && !mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy && mb.gameObject.InScene) {
 					mb.started = true;

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Text;
 
 namespace UnityEngine {
@@ -16,16 +15,15 @@ namespace UnityEngine {
 		public static void RegisterScene(string name, Action builder) { scenes[name] = builder; }
 		public static bool IsRegistered(string name) { return name != null && scenes.ContainsKey(name); }
 
-		// Unity's Script Execution Order: lower orders start and update first each frame; a type's subclasses take its order, types without one count as 0.
+		// Unity's Script Execution Order, a project setting made before any scene loads: lower orders start and update first each frame;
+		// a type's subclasses take its order, types without one count as 0.
 		static Dictionary<Type, int> executionOrder = new Dictionary<Type, int>();
 		public static void SetExecutionOrder(Type type, int order) { executionOrder[type] = order; }
 
-		internal static MonoBehaviour[] InExecutionOrder(List<MonoBehaviour> behaviours) {
-			return behaviours.OrderBy(mb => {
-				int order;
-				for (Type t = mb.GetType(); t != null; t = t.BaseType) if (executionOrder.TryGetValue(t, out order)) return order;
-				return 0;
-			}).ToArray();
+		internal static int ExecutionOrder(Type type) {
+			int order;
+			for (Type t = type; t != null; t = t.BaseType) if (executionOrder.TryGetValue(t, out order)) return order;
+			return 0;
 		}
 
 		public static void LoadScene(string name) {
