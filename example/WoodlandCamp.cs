@@ -72,6 +72,7 @@ public static class WoodlandCamp {
 		controls.SetActive (false);
 
 		GameObject cabinMenu = panel ("CabinMenuPanel", menuObject.transform, out unused);
+		cabinMenu.transform.position += new Vector3 (3.5f, 0f, 0f);
 		menu.cabinMenuObject = cabinMenu.transform;
 		menu.textCabin = new Transform[] {
 			item ("Close", 1.5f, cabinMenu), item ("Sleep", 0.5f, cabinMenu), item ("Open Map", -0.5f, cabinMenu), item ("Save", -1.5f, cabinMenu)

@@ -257,8 +257,8 @@ public class CampTests : Play {
 		run ("click Save");
 		Assert.True (File.Exists (savePath));
 		Assert.Null (text ("Sleep"));
-		// Coming back from below, the player stops at the door with the menu's Sleep over it: a press on Sleep is not one on the door.
-		run ("hold DownArrow", "wait 1", "release DownArrow", "click CabinDoor", "wait 2");
+		run ("hold DownArrow", "wait 1", "release DownArrow", "click CabinDoor", "wait 2", "click Close", "click CabinDoor", "wait 2");
+		Assert.False (day.night);
 		Assert.Equal ("Sleep", text ("Sleep"));
 		run ("click Sleep", "wait 5");
 		Assert.True (day.night);
