@@ -112,7 +112,7 @@ public static class WoodlandLakeScene {
 		line.lr = hook.AddComponent<LineRenderer> ();
 		line.from = controller.lineConnectPoint;
 		line.to = hook.transform;
-		controller.underWaterLineMaterial = new Material ();
+		controller.underWaterLineMaterial = new Material (line.lr.material);
 		controller.underWaterLineMaterial.name = "UnderWaterLine";
 		controller.hook = hook.transform;
 		return bobber.transform;

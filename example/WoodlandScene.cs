@@ -199,7 +199,6 @@ public static class WoodlandScene {
 		FireController fire = pit.AddComponent<FireController> ();
 		fire.noEmbersSprite = Common.sprite ("FirePit");
 		fire.embersSprite = Common.sprite ("FirePitEmbers");
-		fire.emberValue = -0.5f;
 		fire.logs = new SpriteRenderer[3];
 		for (int i = 0; i < 3; i++) {
 			fire.logs [i] = Common.spriteRenderer (Common.make ("FireLog" + i, 2f - 0.2f + i * 0.2f, -2f + 0.1f, 0f, pit.transform), "FireLog", "GroundObjects");

@@ -43,6 +43,14 @@ public class ActionTests : Play {
 		drag (slot (6), slot (5));
 		drag (slot (5), slot (23));
 		Assert.Equal ("Snare", sprite (hud.craftingController.transform));
+		// Away from the camp with the bag full, what lies in the crafting slots is dropped when the bag shuts.
+		run ("key E", "hold LeftArrow", "wait 1", "release LeftArrow", "key E", "click CraftingMenuButton");
+		for (int i = 4; i < 9; i++) {
+			hud.items [i] = new InventoryItem (new[] { Item.Log, Item.Stick, Item.Pebble, Item.Feather, Item.Fur } [i - 4], 1);
+		}
+		hud.items [23] = new InventoryItem (Item.Fireweed, 1);
+		run ("key E", "frames 2");
+		Assert.Equal (1, onGround (Item.Fireweed));
 	}
 
 	[Fact]
@@ -128,7 +136,7 @@ public class ActionTests : Play {
 		run ("key Alpha5", "click FirePit", "wait 2");
 		Assert.True (fire.onFire);
 		// Burnt further down, the embers die: a log no longer lights it.
-		run ("send FirePit onDayProgress 0.6", "frames 2");
+		run ("send FirePit onDayProgress 1.1", "frames 2");
 		Assert.Equal ("FirePit", sprite (fire.transform));
 		run ("click FirePit", "wait 2");
 		Assert.False (fire.onFire);
@@ -147,6 +155,11 @@ public class ActionTests : Play {
 		Assert.Equal (110f, day.fatigue.value, 2);
 		Assert.True (day.hunger.value >= 60f);
 		Assert.Equal (1, held (Item.EnergyBar) + onGround (Item.EnergyBar));
+		// Berries split off onto the player one by one: the first is eaten, the rest, dropped while it is eaten, are kept.
+		hud.items [4] = new InventoryItem (Item.Berry, 3);
+		run ("key E", "down " + slot (4), "mouse Player", "rdown", "rup", "rdown", "rup", "up", "frames 2");
+		Assert.True (hud.eatObjectTransform.gameObject.activeSelf);
+		Assert.Equal (2, held (Item.Berry) + onGround (Item.Berry));
 	}
 
 	[Fact]
@@ -255,6 +268,19 @@ public class ActionTests : Play {
 		Assert.Equal (1, hole.totalBunniesInHole);
 		Assert.NotNull (squirrel.inTree);
 		Assert.True (squirrel.transform.position.y > squirrel.inTree.baseOfTree.position.y + 0.5f);
+	}
+
+	[Fact]
+	public void aSquirrelScaredOnItsWayToASetTrapLeavesIt(){
+		begin ();
+		Transform trap = place (spawner.trapPrefab, 4f, -1.5f);
+		run ("send Trap(Clone) setState 1");
+		trap.GetComponent<TrapController> ().catchPercent = 1f;
+		SquirrelController squirrel = place (spawner.squirrelPrefab, -4f, -1.5f).GetComponent<SquirrelController> ();
+		squirrel.trapCuriousDistance = 9f;
+		run ("wait 3");
+		Assert.Equal ("SetTrap", trap.tag);
+		Assert.True (squirrel != null);
 	}
 
 	[Fact]

@@ -216,6 +216,9 @@ public class CampTests : Play {
 		run ("click Continue");
 		Assert.Equal (1f, Time.timeScale);
 		Assert.Null (text ("Continue"));
+		run ("click MainMenuButton", "click MainMenuButton", "wait 0.5");
+		Assert.Equal (1f, Time.timeScale);
+		Assert.Null (text ("Continue"));
 		run ("click MainMenuButton", "click Settings");
 		Assert.NotNull (Host.FindNamed ("FXVolumeKnob"));
 		run ("click Back", "click Controls");

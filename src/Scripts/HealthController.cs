@@ -8,7 +8,7 @@ public class HealthController : MonoBehaviour {
 	public bool doDamage(float damage, InventoryItem.Item deathBy) {
 		if(damage >= minHealthHurt) {
 			health -= damage;
-			if(health <= 0) {
+			if(health <= 0 && health + damage > 0) {
 				death (deathBy);
 			}
 			return true;

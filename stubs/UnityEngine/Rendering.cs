@@ -7,6 +7,8 @@ namespace UnityEngine {
 
 	public class Material : Object {
 		public Vector2 mainTextureScale = Vector2.one;
+		internal Material() { }
+		public Material(Material source) { mainTextureScale = source.mainTextureScale; }
 	}
 
 	public class Renderer : Component {

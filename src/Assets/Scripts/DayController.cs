@@ -102,7 +102,11 @@ public class DayController : MonoBehaviour, ProgressListener {
 		//setup the Monetization variables
 		if (Advertisement.isSupported) {
 			Advertisement.allowPrecache = true;
+#if UNITY_IOS
+			Advertisement.Initialize(iOSGameId, testMode);
+#else
 			Advertisement.Initialize(androidGameId, testMode);
+#endif
 		} else {
 			Debug.Log ("Platform not supported");
 		}
@@ -358,7 +362,7 @@ public class DayController : MonoBehaviour, ProgressListener {
 
 						adPlayed = true;
 					}
-				} else {
+				} else if (AdMob.isInterstitalReady()) {
 					AdMob.displayInterstital();
 					adPlayed = true;
 				}
@@ -506,9 +510,9 @@ public class DayController : MonoBehaviour, ProgressListener {
 
 		string destination = Application.persistentDataPath + SaveContainer.CONTINUE_GAME_FILE;
 		XmlSerializer serializer = new XmlSerializer(typeof(SaveContainer));
-		FileStream stream = new FileStream(destination, FileMode.Create);
-		serializer.Serialize (stream, save);
-		stream.Close();
+		using (FileStream stream = new FileStream(destination, FileMode.Create)) {
+			serializer.Serialize (stream, save);
+		}
 	}
 
 	public SaveContainer getSaveContainer(float fatigue) {

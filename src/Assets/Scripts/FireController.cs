@@ -62,12 +62,12 @@ public class FireController : MonoBehaviour, ProgressListener {
 	
 	//method to process the day progress
 	public void onDayProgress(float amount) {
-		if(totalLogs > -1) {
+		if(totalLogs > emberValue) {
 			if (totalLogs <= 0 || onFire) { //if there are no logs OR the fire is on
 				totalLogs -= (amount * logsPerDay); //drain the amount needed to be drained
 			}
-			if (totalLogs < -1) {
-				totalLogs = -1;
+			if (totalLogs < emberValue) {
+				totalLogs = emberValue;
 			}
 			if (onFire) { //if the fire is on
 				onFire = totalLogs > 0; //see if we need to turn the fire off

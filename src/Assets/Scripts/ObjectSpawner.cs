@@ -143,10 +143,10 @@ public class ObjectSpawner : MonoBehaviour
             return null;
         }
         XmlSerializer serializer = new XmlSerializer(typeof(SaveContainer));
-        FileStream stream = new FileStream(Application.persistentDataPath + SaveContainer.CONTINUE_GAME_FILE, FileMode.Open);
-        SaveContainer container = serializer.Deserialize(stream) as SaveContainer;
-        stream.Close();
-        return container;
+        using (FileStream stream = new FileStream(Application.persistentDataPath + SaveContainer.CONTINUE_GAME_FILE, FileMode.Open))
+        {
+            return serializer.Deserialize(stream) as SaveContainer;
+        }
     }
     void Update()
     {

@@ -96,7 +96,7 @@ public class SquirrelController : AnimationController {
 			}
 
 			if (!playerNear && trapNear != null && !goToTree && inTree==null) {
-				while (Vector2.Distance(trapNear.transform.position, this.transform.position) > buffer + trapNear.GetComponent<Collider2D>().bounds.extents.x && !playerNear) {
+				while (trapNear != null && Vector2.Distance(trapNear.transform.position, this.transform.position) > buffer + trapNear.GetComponent<Collider2D>().bounds.extents.x && !playerNear) {
 					GetComponent<Rigidbody2D> ().velocity = (v3To2(trapNear.transform.position) - v3To2(this.transform.position)).normalized * squirrelIdleSpeed;
 					playerNear = isPlayerNear(inTree!=null);
 					yield return null;
@@ -104,7 +104,7 @@ public class SquirrelController : AnimationController {
 
 				yield return new WaitForSeconds(0.2f);
 
-				if(trapNear.GetComponent<TrapController>().triggerTrap(TrapController.TrapContents.Squirrel)) {
+				if(!playerNear && trapNear != null && trapNear.GetComponent<TrapController>().triggerTrap(TrapController.TrapContents.Squirrel)) {
 					caughtSquirrel();
 				}
 			}

@@ -13,7 +13,7 @@ public class BunnyHoleController : SeasonObject {
 
 	void Start () {
 		if (newHole) {
-			 totalBunniesInHole = Random.Range (1, maxBunnies);
+			 totalBunniesInHole = Random.Range (1, maxBunnies + 1);
 			 bunnies = totalBunniesInHole;
 		} else {
 			bunnies = totalBunniesInHole;

@@ -51,6 +51,7 @@ public class CreateTrackController : MonoBehaviour {
 		track.startTrack ();
 		if (track == null) return;
 		track.transform.position = trackPlacement.transform.position + getTrackOffset();
+		bottomTracks = !bottomTracks;
 	}
 
 	public Vector3 getTrackOffset () {

@@ -26,7 +26,7 @@ public class BerryController : SeasonObject {
 	    return Random.Range(pickTime.x, pickTime.y);
 	}
 	public int getTotalBerries() {
-		return Random.Range(Mathf.RoundToInt(berryAmount.x), Mathf.RoundToInt(berryAmount.y));
+		return Random.Range(Mathf.RoundToInt(berryAmount.x), Mathf.RoundToInt(berryAmount.y) + 1);
 	}
 
 	public void repopulate() {

@@ -34,8 +34,8 @@ public class TreeController : BasicSeasonObject {
 		transform.GetComponent<ShadowCreator>().setShadowSprite(stumpSprite);
 
 		if(dropItems) {
-			int numLogs = Random.Range(Mathf.RoundToInt(logsOnCutDown.x), Mathf.RoundToInt(logsOnCutDown.y));
-			int numSticks = Random.Range(Mathf.RoundToInt(sticksOnCutDown.x), Mathf.RoundToInt(sticksOnCutDown.y));
+			int numLogs = Random.Range(Mathf.RoundToInt(logsOnCutDown.x), Mathf.RoundToInt(logsOnCutDown.y) + 1);
+			int numSticks = Random.Range(Mathf.RoundToInt(sticksOnCutDown.x), Mathf.RoundToInt(sticksOnCutDown.y) + 1);
 
 			for(int i = 0; i < numLogs; i++) {
 				StartCoroutine(createItem(new InventoryItem(InventoryItem.Item.Log, 1)));

@@ -209,7 +209,7 @@ public class MapMapController : MonoBehaviour {
             {
                 if (!Application.loadedLevelName.Equals(levelName))
                 {
-                    if (from != to)
+                    if (from != to && from != -1)
                     {
                         Debug.Log(from + "," + to);
 

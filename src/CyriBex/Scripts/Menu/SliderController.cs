@@ -12,7 +12,7 @@ public class SliderController : MonoBehaviour
     // Update is called once per frame
     void Update ()
     {
-        if(InputController.instance.displayInput.main.onUp)
+        if(held && InputController.instance.displayInput.main.onUp)
         {
             held = false;
             SoundController.instance.makeClickSound();

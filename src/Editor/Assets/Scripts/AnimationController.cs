@@ -114,15 +114,15 @@ public class AnimationController : MonoBehaviour
 
                 if (lastDir == Direction.Forward)
                 {
-                    setPlayerSprite(walkForwardSequence[set]);
+                    setPlayerSprite(walkForwardSequence[set % walkForwardSequence.Length]);
                 }
                 else if (lastDir == Direction.Right || lastDir == Direction.Left)
                 {
-                    setPlayerSprite(walkSidewaysSequence[set]);
+                    setPlayerSprite(walkSidewaysSequence[set % walkSidewaysSequence.Length]);
                 }
                 else if (lastDir == Direction.Backwards)
                 {
-                    setPlayerSprite(walkBackwardSequence[set]);
+                    setPlayerSprite(walkBackwardSequence[set % walkBackwardSequence.Length]);
                 }
 
                 if (getOverrideSprites(lastDir) != null)

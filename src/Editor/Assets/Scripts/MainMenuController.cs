@@ -70,7 +70,7 @@ public class MainMenuController : MonoBehaviour
     {
         if (InputController.instance.getButton("MainMenu").onUp)
         {
-            if (!isMenuOpen())
+            if (!isMenuOpen() || menuOpen)
             {
                 if (menuOpen)
                 {

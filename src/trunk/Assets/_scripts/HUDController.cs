@@ -249,7 +249,9 @@ public class HUDController : MonoBehaviour {
 			if(items[i].item!=InventoryItem.Item.None){
 				InventoryItem tempItem = items[i];
 				items[i] = new InventoryItem();
-				addItem(tempItem,true);
+				if(!addItem(tempItem,true)){
+					createDroppedItem(tempItem, transform.position - new Vector3(0,0.5f,0));
+				}
 			}
 		}
 
@@ -549,11 +551,11 @@ public class HUDController : MonoBehaviour {
 		Debug.Log ("Zero Actions To Do!");
 	}
 
-	public void performAction(ActionItem action, Transform objectTransform, bool useItem){
+	public bool performAction(ActionItem action, Transform objectTransform, bool useItem){
 		if (DayController.instance.canDo (getActionFatigue(action, objectTransform)) == false) {
 			Debug.Log ("Not enough energy");
 			ThoughtController.instance.showMessage ("I Don't Have Enough Energy");
-			return;
+			return false;
 		}
 		if (!performingAction) {
 			PlayerNudger.instance.performedAnAction();
@@ -616,7 +618,9 @@ public class HUDController : MonoBehaviour {
 				StartCoroutine("castFishingRod");
 				break;
 			}
+			return true;
 		}
+		return false;
 	}
 
 	private float getActionFatigue(ActionItem action, Transform objTransform){
@@ -1450,12 +1454,12 @@ public class HUDController : MonoBehaviour {
 		case InventoryItem.Item.Berry: 
 			for (int i = 0; i < hits.Length; i++) {
 				if(hits[i].transform.tag == "UnsetTrap"){
-					performAction(new ActionItem(ActionItem.Action.SetTrap),hits[i].transform,false);
+					if(!performAction(new ActionItem(ActionItem.Action.SetTrap),hits[i].transform,false)) break;
 					removeItemsFromDropped(item, 1);
 					return true;
 				} else if(hits[i].transform.tag == "Player"){
 					if(DayController.instance.canEat(berryHunger)){
-						performAction(new ActionItem(ActionItem.Action.EatBerry),hits[i].transform,false);
+						if(!performAction(new ActionItem(ActionItem.Action.EatBerry),hits[i].transform,false)) break;
 						removeItemsFromDropped(item, 1);
 						return true;
 					} else {
@@ -1468,14 +1472,14 @@ public class HUDController : MonoBehaviour {
 			for (int i = 0; i < hits.Length; i++) {
 				if(hits[i].transform.tag == "Fire"){
 					if(hits[i].transform.GetComponent<FireController>().onFire){
-						performAction(new ActionItem(ActionItem.Action.CookRabbit),hits[i].transform,false);
+						if(!performAction(new ActionItem(ActionItem.Action.CookRabbit),hits[i].transform,false)) break;
 						removeItemsFromDropped(item, 1);
 						return true;
 					} else {
 						break;
 					}
 				} else if(hits[i].transform.tag == "UnsetTrap"){
-					performAction(new ActionItem(ActionItem.Action.SetTrapFox),hits[i].transform,false);
+					if(!performAction(new ActionItem(ActionItem.Action.SetTrapFox),hits[i].transform,false)) break;
 					removeItemsFromDropped(item, 1);
 					return true;
 				}
@@ -1485,7 +1489,7 @@ public class HUDController : MonoBehaviour {
 			for (int i = 0; i < hits.Length; i++) {
 				if(hits[i].transform.tag == "Fire"){
 					if(hits[i].transform.GetComponent<FireController>().onFire){
-						performAction(new ActionItem(ActionItem.Action.CookRawfish),hits[i].transform,false);
+						if(!performAction(new ActionItem(ActionItem.Action.CookRawfish),hits[i].transform,false)) break;
 						removeItemsFromDropped(item, 1);
 						return true;
 					} else {
@@ -1498,14 +1502,14 @@ public class HUDController : MonoBehaviour {
 			for (int i = 0; i < hits.Length; i++) {
 				if(hits[i].transform.tag == "Fire"){
 					if(hits[i].transform.GetComponent<FireController>().onFire){
-						performAction(new ActionItem(ActionItem.Action.CookFox),hits[i].transform,false);
+						if(!performAction(new ActionItem(ActionItem.Action.CookFox),hits[i].transform,false)) break;
 						removeItemsFromDropped(item, 1);
 						return true;
 					} else {
 						break;
 					}
 				} else if(hits[i].transform.tag == "UnsetTrap"){
-					performAction(new ActionItem(ActionItem.Action.SetTrapFox),hits[i].transform,false);
+					if(!performAction(new ActionItem(ActionItem.Action.SetTrapFox),hits[i].transform,false)) break;
 					removeItemsFromDropped(item, 1);
 					return true;
 				}
@@ -1515,7 +1519,7 @@ public class HUDController : MonoBehaviour {
 			for (int i = 0; i < hits.Length; i++) {
 				if(hits[i].transform.tag == "Player"){
 					if(DayController.instance.canEat(rabbitHunger)){
-						performAction(new ActionItem(ActionItem.Action.EatRabbit),hits[i].transform,false);
+						if(!performAction(new ActionItem(ActionItem.Action.EatRabbit),hits[i].transform,false)) break;
 						removeItemsFromDropped(item, 1);
 						return true;
 					} else {
@@ -1528,7 +1532,7 @@ public class HUDController : MonoBehaviour {
 			for (int i = 0; i < hits.Length; i++) {
 				if(hits[i].transform.tag == "Player"){
 					if(DayController.instance.canEat(fishHunger)){
-						performAction(new ActionItem(ActionItem.Action.EatFish),hits[i].transform,false);
+						if(!performAction(new ActionItem(ActionItem.Action.EatFish),hits[i].transform,false)) break;
 						removeItemsFromDropped(item, 1);
 						return true;
 					} else {
@@ -1541,7 +1545,7 @@ public class HUDController : MonoBehaviour {
 			for (int i = 0; i < hits.Length; i++) {
 				if(hits[i].transform.tag == "Player"){
 					if(DayController.instance.canEat(fireWeedHunger)){
-						performAction(new ActionItem(ActionItem.Action.EatFireWeed),hits[i].transform,false);
+						if(!performAction(new ActionItem(ActionItem.Action.EatFireWeed),hits[i].transform,false)) break;
 						removeItemsFromDropped(item, 1);
 						return true;
 					} else {
@@ -1554,7 +1558,7 @@ public class HUDController : MonoBehaviour {
 			for (int i = 0; i < hits.Length; i++) {
 				if(hits[i].transform.tag == "Player"){
 					if(DayController.instance.canEat(foxHunger)){
-						performAction(new ActionItem(ActionItem.Action.EatFox),hits[i].transform,false);
+						if(!performAction(new ActionItem(ActionItem.Action.EatFox),hits[i].transform,false)) break;
 						removeItemsFromDropped(item, 1);
 						return true;
 					} else {
@@ -1567,7 +1571,7 @@ public class HUDController : MonoBehaviour {
 			for (int i = 0; i < hits.Length; i++) {
 				if(hits[i].transform.tag == "Player"){
 					if(DayController.instance.canEat(energyHunger)){
-						performAction(new ActionItem(ActionItem.Action.EatEnergyBar),hits[i].transform,false);
+						if(!performAction(new ActionItem(ActionItem.Action.EatEnergyBar),hits[i].transform,false)) break;
 						removeItemsFromDropped(item, 1);
 						return true;
 					} else {
@@ -1580,7 +1584,7 @@ public class HUDController : MonoBehaviour {
 			for (int i = 0; i < hits.Length; i++) {
 				if(hits[i].transform.tag == "Fire"){
 					if(hits[i].transform.GetComponent<FireController>().hasRoomForLogs(logFireAmount)){
-						performAction(new ActionItem(ActionItem.Action.PlaceLog),hits[i].transform, false);
+						if(!performAction(new ActionItem(ActionItem.Action.PlaceLog),hits[i].transform, false)) break;
 						removeItemsFromDropped(item, 1);
 						return true;
 					} else {
@@ -1593,7 +1597,7 @@ public class HUDController : MonoBehaviour {
 			for (int i = 0; i < hits.Length; i++) {
 				if(hits[i].transform.tag == "Fire"){
 					if(hits[i].transform.GetComponent<FireController>().hasRoomForLogs(stickFireAmount)){
-						performAction(new ActionItem(ActionItem.Action.PlaceStick),hits[i].transform,false);
+						if(!performAction(new ActionItem(ActionItem.Action.PlaceStick),hits[i].transform,false)) break;
 						removeItemsFromDropped(item, 1);
 						return true;
 					} else {
@@ -1605,8 +1609,8 @@ public class HUDController : MonoBehaviour {
 		case InventoryItem.Item.Match:
 			for (int i = 0; i < hits.Length; i++) {
 				if(hits[i].transform.tag == "Fire"){
-					if(hits[i].transform.GetComponent<FireController>().startFire()){
-						performAction(new ActionItem(ActionItem.Action.LightFire),hits[i].transform,false);
+					if(!hits[i].transform.GetComponent<FireController>().onFire && !hits[i].transform.GetComponent<FireController>().onEmbers && hits[i].transform.GetComponent<FireController>().totalLogs > 0){
+						if(!performAction(new ActionItem(ActionItem.Action.LightFire),hits[i].transform,false)) break;
 						removeItemsFromDropped(item, 1);
 						return true;
 					} else {
@@ -1756,6 +1760,7 @@ public class HUDController : MonoBehaviour {
 			case InventoryItem.Item.Berry:
 				return true;
 			case InventoryItem.Item.CookedRabbit:
+			case InventoryItem.Item.CookedFish:
 				return true;
 			case InventoryItem.Item.CookedFox:
 				return true;
@@ -1790,6 +1795,12 @@ public class HUDController : MonoBehaviour {
 					items[i] = new InventoryItem();
 				}
 				return rabbitHunger;
+			case InventoryItem.Item.CookedFish:
+				items[i].total--;
+				if(items[i].total == 0){
+					items[i] = new InventoryItem();
+				}
+				return fishHunger;
 			case InventoryItem.Item.Fireweed:
 				items[i].total--;
 				if(items[i].total == 0){
