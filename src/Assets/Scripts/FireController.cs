@@ -38,11 +38,16 @@ public class FireController : MonoBehaviour, ProgressListener {
 	
 	//method to set the fire
 	public bool startFire() {
-		if (!onFire && !onEmbers && totalLogs > 0) { //if the fire is not on, there are no embers and there are enough logs
+		if (canStartFire()) {
 			modifyFire (true);
 			return true;
 		}
 		return false;
+	}
+	
+	//Determines if the fire can be set: it is not on, there are no embers and there are enough logs
+	public bool canStartFire() {
+		return !onFire && !onEmbers && totalLogs > 0;
 	}
 	
 	//method to add a log

@@ -1609,7 +1609,7 @@ public class HUDController : MonoBehaviour {
 		case InventoryItem.Item.Match:
 			for (int i = 0; i < hits.Length; i++) {
 				if(hits[i].transform.tag == "Fire"){
-					if(!hits[i].transform.GetComponent<FireController>().onFire && !hits[i].transform.GetComponent<FireController>().onEmbers && hits[i].transform.GetComponent<FireController>().totalLogs > 0){
+					if(hits[i].transform.GetComponent<FireController>().canStartFire()){
 						if(!performAction(new ActionItem(ActionItem.Action.LightFire),hits[i].transform,false)) break;
 						removeItemsFromDropped(item, 1);
 						return true;
