@@ -82,7 +82,7 @@ public class HUDController : MonoBehaviour {
 	public float lobSmoothness = 10;
 	public float lobClose = 0.1f;
 
-	private ActionItem currententlyPerformingAction;
+	private ActionItem currentlyPerformingAction;
 	private Transform currentlyPerformingObject;
 	private string currentlyPerformingRoutine;
 	private bool currentlyPerformingUseItem;
@@ -187,7 +187,7 @@ public class HUDController : MonoBehaviour {
 			StopCoroutine(currentlyPerformingRoutine);
 
 			if(!currentlyPerformingUseItem){
-				switch(currententlyPerformingAction.action){
+				switch(currentlyPerformingAction.action){
 				case ActionItem.Action.CookRabbit:
 					createDroppedItem(new InventoryItem(InventoryItem.Item.RawRabbit,1),transform.position + new Vector3(transform.parent.GetComponent<Collider2D>().bounds.extents.x+0.1f,0,0));
 					break;
@@ -560,11 +560,11 @@ public class HUDController : MonoBehaviour {
 		if (!performingAction) {
 			PlayerNudger.instance.performedAnAction();
 			GoogleAnalytics.logScreen (action.action.ToString());
-			currententlyPerformingAction = action;
+			currentlyPerformingAction = action;
 			currentlyPerformingObject = objectTransform;
 			currentlyPerformingUseItem = useItem;
 			performingAction = true;
-			switch(currententlyPerformingAction.action){
+			switch(currentlyPerformingAction.action){
 			case ActionItem.Action.Nothing:
 				endPerformAction();
 				break;
@@ -578,22 +578,22 @@ public class HUDController : MonoBehaviour {
 				StartCoroutine("pickFireweed");
 				break;
 			case ActionItem.Action.EatRabbit:
-				StartCoroutine("eatObject",inventorySprites[(int)new InventoryItem(InventoryItem.Item.CookedRabbit,1).item]);
+				StartCoroutine("eatObject",inventorySprites[(int)InventoryItem.Item.CookedRabbit]);
 				break;
 			case ActionItem.Action.EatFish:
-				StartCoroutine("eatObject",inventorySprites[(int)new InventoryItem(InventoryItem.Item.CookedFish,1).item]);
+				StartCoroutine("eatObject",inventorySprites[(int)InventoryItem.Item.CookedFish]);
 				break;
 			case ActionItem.Action.EatFireWeed:
-				StartCoroutine("eatObject",inventorySprites[(int)new InventoryItem(InventoryItem.Item.Fireweed,1).item]);
+				StartCoroutine("eatObject",inventorySprites[(int)InventoryItem.Item.Fireweed]);
 				break;
 			case ActionItem.Action.EatBerry:
-				StartCoroutine("eatObject",inventorySprites[(int)new InventoryItem(InventoryItem.Item.Berry,1).item]);
+				StartCoroutine("eatObject",inventorySprites[(int)InventoryItem.Item.Berry]);
 				break;
 			case ActionItem.Action.EatFox:
-				StartCoroutine("eatObject",inventorySprites[(int)new InventoryItem(InventoryItem.Item.CookedFox,1).item]);
+				StartCoroutine("eatObject",inventorySprites[(int)InventoryItem.Item.CookedFox]);
 				break;
 			case ActionItem.Action.EatEnergyBar:
-				StartCoroutine("eatObject",inventorySprites[(int)new InventoryItem(InventoryItem.Item.EnergyBar,1).item]);
+				StartCoroutine("eatObject",inventorySprites[(int)InventoryItem.Item.EnergyBar]);
 				break;
 			case ActionItem.Action.PickUpItem:
 			case ActionItem.Action.SetTrap:
@@ -638,7 +638,7 @@ public class HUDController : MonoBehaviour {
 		playerController.canAnimate = true;
 		playerController.canControl = true;
 		playerController.canOverrideAction = true;
-		DayController.instance.modifyFatigue(-getActionFatigue(currententlyPerformingAction,currentlyPerformingObject));
+		DayController.instance.modifyFatigue(-getActionFatigue(currentlyPerformingAction,currentlyPerformingObject));
 	}
 
 	public float getWeight(){
@@ -951,7 +951,6 @@ public class HUDController : MonoBehaviour {
 
 	IEnumerator chopDownTree(){
 		currentlyPerformingRoutine = "chopDownTree";
-		ActionItem action = currententlyPerformingAction;
 		Transform tree = currentlyPerformingObject;
 		playerController.canControl = false;
 		if (open) {
@@ -998,7 +997,7 @@ public class HUDController : MonoBehaviour {
 			closeInventory ();
 		}
 
-		Vector2 targetPosition = (Vector2) berryBush.position;
+		Vector2 targetPosition = berryBush.position;
 		while (Vector2.Distance(transform.position,targetPosition) > buffer + berryBush.GetComponent<Collider2D> ().bounds.extents.x) {
 			player.GetComponent<Rigidbody2D>().velocity = (v3To2(targetPosition) - v3To2(transform.position)).normalized * playerController.maxSpeed;
 			yield return null;
@@ -1047,7 +1046,7 @@ public class HUDController : MonoBehaviour {
 			closeInventory ();
 		}
 
-		Vector2 targetPosition = (Vector2) fireweed.position;
+		Vector2 targetPosition = fireweed.position;
 		while (Vector2.Distance(transform.position,targetPosition) > buffer + fireweed.GetComponent<Collider2D> ().bounds.extents.x) {
 			player.GetComponent<Rigidbody2D>().velocity = (v3To2(targetPosition) - v3To2(transform.position)).normalized * playerController.maxSpeed;
 			yield return null;
@@ -1078,7 +1077,7 @@ public class HUDController : MonoBehaviour {
 		PlayerNudger.instance.hasEatObject ();
 		currentlyPerformingRoutine = "eatObject";
 		playerController.canControl = false;
-		ActionItem action = currententlyPerformingAction;
+		ActionItem action = currentlyPerformingAction;
 		if (open) {
 			closeInventory ();
 		}
@@ -1149,7 +1148,6 @@ public class HUDController : MonoBehaviour {
 	IEnumerator fireSlingshot(){
 		Debug.Log ("Firing Sling Shot!");
 		currentlyPerformingRoutine = "fireSlingshot";
-		ActionItem action = currententlyPerformingAction;
 		Transform aimAt = currentlyPerformingObject;
 		playerController.canControl = false;
 		if (open) {
@@ -1204,7 +1202,6 @@ public class HUDController : MonoBehaviour {
 	IEnumerator fireBowArrow(){
 		Debug.Log ("Firing Bow Arrow!");
 		currentlyPerformingRoutine = "fireBowArrow";
-		ActionItem action = currententlyPerformingAction;
 		Transform aimAt = currentlyPerformingObject;
 		playerController.canControl = false;
 		if (open) {
@@ -1262,7 +1259,6 @@ public class HUDController : MonoBehaviour {
 	IEnumerator castFishingRod(){
 		Debug.Log ("Cast Fishing Rod!");
 		currentlyPerformingRoutine = "castFishingRod";
-		ActionItem action = currententlyPerformingAction;
 		Transform aimAt = currentlyPerformingObject;
 		playerController.canControl = false;
 		if (open) {
@@ -1426,8 +1422,7 @@ public class HUDController : MonoBehaviour {
 		if (InputController.instance == null) {
 			return false;
 		}
-		RaycastHit2D[] hits = new RaycastHit2D[0];
-		hits = Physics2D.RaycastAll (Camera.main.ScreenToWorldPoint (InputController.instance.displayInput.point), Vector2.zero);
+		RaycastHit2D[] hits = Physics2D.RaycastAll (Camera.main.ScreenToWorldPoint (InputController.instance.displayInput.point), Vector2.zero);
 		switch (item.transform.GetComponent<InventoryItemIndex> ().item.item) {
 		case InventoryItem.Item.Trap:
 			Transform temp = Instantiate(trapPrefab, item.transform.position, Quaternion.identity) as Transform;
@@ -1637,14 +1632,14 @@ public class HUDController : MonoBehaviour {
 	IEnumerator walkAndPerformAction(){
 		currentlyPerformingRoutine = "walkAndPerformAction";
 		bool useItem = currentlyPerformingUseItem;
-		ActionItem action = currententlyPerformingAction;
+		ActionItem action = currentlyPerformingAction;
 		Transform objectTransform = currentlyPerformingObject;
 		playerController.canControl = false;
 		if (open) {
 			closeInventory ();
 		}
 
-		Vector2 targetPosition = (Vector2) objectTransform.position;
+		Vector2 targetPosition = objectTransform.position;
 
 		while (Vector2.Distance(transform.position,targetPosition) > buffer+ objectTransform.GetComponent<Collider2D> ().bounds.extents.x) {
 			player.GetComponent<Rigidbody2D>().velocity = (v3To2(targetPosition) - v3To2(transform.position)).normalized * playerController.maxSpeed;
