@@ -562,91 +562,91 @@ public class DayController : MonoBehaviour, ProgressListener {
 			switch (objectName) {
 				case "TreeA":
 				case "TreeASnow":
-				saveCamp.objects.Add(new SaveObject(0, (objectSpawner.GetChild(loop).tag == "Tree").ToString(), objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.TreeA, (objectSpawner.GetChild(loop).tag == "Tree").ToString(), objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "TreeB":
 				case "TreeBSnow":
-				saveCamp.objects.Add(new SaveObject(1, (objectSpawner.GetChild(loop).tag == "Tree").ToString(), objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.TreeB, (objectSpawner.GetChild(loop).tag == "Tree").ToString(), objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "TreeC":
 				case "TreeCSnow":
-				saveCamp.objects.Add(new SaveObject(2, (objectSpawner.GetChild(loop).tag == "Tree").ToString(), objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.TreeC, (objectSpawner.GetChild(loop).tag == "Tree").ToString(), objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "TreeD":
 				case "TreeDSnow":
-				saveCamp.objects.Add(new SaveObject(3, (objectSpawner.GetChild(loop).tag == "Tree").ToString(), objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.TreeD, (objectSpawner.GetChild(loop).tag == "Tree").ToString(), objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "BerryBush":
 				case "BerryBushSnow":
-				saveCamp.objects.Add(new SaveObject(4, (objectSpawner.GetChild(loop).tag == "BerryBush").ToString(), objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.BerryBush, (objectSpawner.GetChild(loop).tag == "BerryBush").ToString(), objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "BunnyHole":
 				case "BunnyHoleSnow":
 				int total = objectSpawner.GetChild(loop).transform.GetComponent<BunnyHoleController>().totalBunniesInHole + 
 				objectSpawner.GetChild(loop).transform.childCount;
-				saveCamp.objects.Add(new SaveObject(5, string.Empty + total, 
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.BunnyHole, string.Empty + total, 
 				                                    objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "GrassClump":
-				saveCamp.objects.Add(new SaveObject(6, string.Empty, objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.GrassClump, string.Empty, objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "FallenTree":
 				case "SnowFallenTree":
-				saveCamp.objects.Add(new SaveObject(7, string.Empty, objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.FallenTree, string.Empty, objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "BigRock":
-				saveCamp.objects.Add(new SaveObject(9, string.Empty, objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.BigRock, string.Empty, objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "Butterfly":
-				saveCamp.objects.Add(new SaveObject(8, string.Empty + objectSpawner.GetChild(loop).transform.GetComponent<ButterflyController>().type, objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.Butterfly, string.Empty + objectSpawner.GetChild(loop).transform.GetComponent<ButterflyController>().type, objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "Fox":
-				saveCamp.objects.Add(new SaveObject(12, string.Empty, objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.Fox, string.Empty, objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "Squirrel":
-				saveCamp.objects.Add(new SaveObject(14, string.Empty, objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.Squirrel, string.Empty, objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "Rock1":
 				case "Rock1Snow":
-				saveCamp.objects.Add(new SaveObject(11, "1", objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.Rock, "1", objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "Rock2":
 				case "Rock2Snow":
-				saveCamp.objects.Add(new SaveObject(11, "2", objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.Rock, "2", objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "Rock3":
 				case "Rock3Snow":
-				saveCamp.objects.Add(new SaveObject(11, "3", objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.Rock, "3", objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "Flower1":
-				saveCamp.objects.Add(new SaveObject(10, "1", objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.Flower, "1", objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "Flower2":
-				saveCamp.objects.Add(new SaveObject(10, "2", objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.Flower, "2", objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "Flower3":
-				saveCamp.objects.Add(new SaveObject(10, "3", objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.Flower, "3", objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "Flower4":
-				saveCamp.objects.Add(new SaveObject(10, "4", objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.Flower, "4", objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "Flower5":
-				saveCamp.objects.Add(new SaveObject(10, "5", objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.Flower, "5", objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "Flower6":
-				saveCamp.objects.Add(new SaveObject(10, "6", objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.Flower, "6", objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "Trap":
-				saveCamp.objects.Add(new SaveObject(13, string.Empty + objectSpawner.GetChild(loop).transform.GetComponent<TrapController>().getState(), objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.Trap, string.Empty + objectSpawner.GetChild(loop).transform.GetComponent<TrapController>().getState(), objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "Fireweed":
-				saveCamp.objects.Add(new SaveObject(15, string.Empty + objectSpawner.GetChild(loop).transform.GetComponent<FireweedController>().getState(), objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.Fireweed, string.Empty + objectSpawner.GetChild(loop).transform.GetComponent<FireweedController>().getState(), objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "Snare":
-				saveCamp.objects.Add(new SaveObject(16, string.Empty + objectSpawner.GetChild(loop).transform.GetComponent<SnareController>().getState(), objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.Snare, string.Empty + objectSpawner.GetChild(loop).transform.GetComponent<SnareController>().getState(), objectSpawner.GetChild(loop).transform.position));
 				break;
 				case "FlintRock":
-				saveCamp.objects.Add(new SaveObject(17, string.Empty, objectSpawner.GetChild(loop).transform.position));
+				saveCamp.objects.Add(new SaveObject((int)SaveObject.Object.FlintRock, string.Empty, objectSpawner.GetChild(loop).transform.position));
 				break;
 			}
 		}

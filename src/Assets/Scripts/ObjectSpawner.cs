@@ -120,16 +120,16 @@ public class ObjectSpawner : MonoBehaviour
     //Flips between summer and winter
     public void flipSeason()
     {
-        int newseason;
+        SeasonObject.Season newseason;
         if(dayController.season == SeasonObject.Season.Summer)
         {
-            newseason = (int)SeasonObject.Season.Winter;
+            newseason = SeasonObject.Season.Winter;
         }
         else
         {
-            newseason = (int)SeasonObject.Season.Summer;
+            newseason = SeasonObject.Season.Summer;
         }
-        changeSeason((SeasonObject.Season)newseason);
+        changeSeason(newseason);
     }
 
     //Loads an xml file with the save, can be implemented into buttons easily

@@ -67,7 +67,7 @@ public class ButterflyController : SeasonObject {
 				float t = (Time.time - started)/speed;
 				transform.position = Vector3.Lerp(startPosition, endPosition, t);
 				height = Mathf.Lerp(oldHeight, newHeight, t);
-				butterflyObject.transform.eulerAngles = new Vector3(50, 0, Mathf.Atan2(endPosition.x - startPosition.x, endPosition.y - startPosition.y) * 57.29578f);
+				butterflyObject.transform.eulerAngles = new Vector3(50, 0, Mathf.Atan2(endPosition.x - startPosition.x, endPosition.y - startPosition.y) * Mathf.Rad2Deg);
 				yield return null;
 			}
 			if (landing) {
