@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Item = InventoryItem.Item;
 
-// Jobs 15-22: crafting and the player's actions in the Woodland camp.
+// Crafting and the player's actions in the Woodland camp.
 public class ActionTests : Play {
 
 	HUDController hud { get { return HUDController.instance; } }

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Jobs 23-31 and 36: days, nights and seasons, death, saving, the menus, the cabin, travel, hints, the pointer and touch.
+// Days, nights and seasons, death, saving, the menus, the cabin, travel, hints, the pointer and touch.
 // Most tests continue a saved camp whose nine chunks round the cabin are spawned but nearly empty, so days pass quickly.
 public class CampTests : Play {
 
@@ -38,7 +38,6 @@ public class CampTests : Play {
 		return Host.Screen ().Contains (what);
 	}
 
-	// Job 23
 	[Fact]
 	public void dayOverSleepsThroughTheNightSavesAndWakesRestedByFireFoodAndBlanket(){
 		SaveContainer save = camp (100, 100);
@@ -113,7 +112,6 @@ public class CampTests : Play {
 		Assert.True (saved ().winter);
 	}
 
-	// Job 24
 	[Fact]
 	public void runningOutOfEnergyHungryIsDeathAndAClickGoesToTheMenu(){
 		write (camp (100, 5));
@@ -146,7 +144,6 @@ public class CampTests : Play {
 		Assert.Equal ("MainMenu", Application.loadedLevelName);
 	}
 
-	// Job 25
 	[Fact]
 	public void aSavedCampContinuesAsItWasLeft(){
 		run ("scene Woodland");
@@ -205,7 +202,6 @@ public class CampTests : Play {
 		Assert.Equal (2, saved ().camps.Count);
 	}
 
-	// Job 26
 	[Fact]
 	public void theInGameMenuStopsTimeAndOffersSettingsControlsAndQuit(){
 		write (camp (100, 100));
@@ -242,7 +238,6 @@ public class CampTests : Play {
 		Assert.Equal ("MainMenu", Application.loadedLevelName);
 	}
 
-	// Job 27
 	[Fact]
 	public void theCabinDoorOpensNearAndItsMenuClosesSavesAndSleeps(){
 		write (camp (100, 100));
@@ -269,7 +264,6 @@ public class CampTests : Play {
 		Assert.Equal ("PlayerSleeping", sprite ("SleepingPlayer"));
 	}
 
-	// Job 28
 	[Fact]
 	public void theMapTakesTheTrekToTheLakeOnlyWithTheMapPack(){
 		write (camp (100, 100));
@@ -306,7 +300,6 @@ public class CampTests : Play {
 		Assert.Equal (20f, saved ().fatigue);
 	}
 
-	// Job 29
 	[Fact]
 	public void aHintWaitsForTheDayAndShowsOnlyOnce(){
 		write (camp (35, 100));
@@ -321,7 +314,6 @@ public class CampTests : Play {
 		Assert.Null (text ("Thought"));
 	}
 
-	// Job 30
 	[Fact]
 	public void thePointerShowsTheWayBackToTheCabinFromAfar(){
 		write (camp (100, 100));
@@ -336,7 +328,6 @@ public class CampTests : Play {
 		Assert.False (shows ("PointerArrow"));
 	}
 
-	// Job 31
 	[Fact]
 	public void theTouchStickMovesThePlayerAndADoubleTapSplitsAStack(){
 		write (camp (100, 100));
@@ -361,7 +352,6 @@ public class CampTests : Play {
 		Assert.Equal (1, HUDController.instance.items [5].total);
 	}
 
-	// Job 36
 	[Fact]
 	public void flipSeasonSwitchesSummerAndWinter(){
 		write (camp (100, 100, new SaveObject ((int)SaveObject.Object.TreeA, "True", new Vector3 (5f, 3f, 0f))));

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 32-33: the map pack's lake, and fishing in it.
+// The map pack's lake, and fishing in it.
 public class LakeTests : Play {
 
 	// The lake is the map pack's: owned by the test's own call, from the menu's store.

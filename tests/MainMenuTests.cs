@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1-9: the main menu as the player meets it at the start.
+// The main menu as the player meets it at the start.
 public class MainMenuTests : Play {
 
 	static GameObject shown(string name){

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 34-35: the Steam error screen and the Steam stats test panel.
+// The Steam error screen and the Steam stats test panel.
 public class SteamTests : Play {
 
 	static string result(){

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 10-14: the day's start, walking, the world around the player, the inventory and equipping.
+// The day's start, walking, the world around the player, the inventory and equipping.
 public class WoodlandTests : Play {
 
 	static HUDController hud { get { return HUDController.instance; } }
